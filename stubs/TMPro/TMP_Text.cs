@@ -1,0 +1,83 @@
+// Stand-in for TextMeshPro: TMPro.TMP_Text, TextMeshProUGUI, TextMeshPro and TextAlignmentOptions.
+// Hold text, colour, size and alignment; the mesh is a quad per visible character, as UI.Text.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    /// <summary>Horizontal and vertical alignment, with TextMeshPro's values.</summary>
+    public enum TextAlignmentOptions
+    {
+        TopLeft = 257, Top = 258, TopRight = 260, TopJustified = 264,
+        Left = 513, Center = 514, Right = 516, Justified = 520,
+        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028, BottomJustified = 1032,
+        BaselineLeft = 2049, Baseline = 2050, BaselineRight = 2052,
+        MidlineLeft = 4097, Midline = 4098, MidlineRight = 4100,
+        CaplineLeft = 8193, Capline = 8194, CaplineRight = 8196,
+        Converted = 65535,
+    }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = string.Empty;
+        [SerializeField] protected float m_fontSize = 36f;
+        [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
+
+        public virtual string text
+        {
+            get { return m_text; }
+            set
+            {
+                if (value == null) value = string.Empty;
+                if (m_text == value) return;
+                m_text = value;
+                SetVerticesDirty();
+            }
+        }
+
+        public float fontSize
+        {
+            get { return m_fontSize; }
+            set
+            {
+                if (m_fontSize == value) return;
+                m_fontSize = value;
+                SetVerticesDirty();
+            }
+        }
+
+        public TextAlignmentOptions alignment
+        {
+            get { return m_textAlignment; }
+            set
+            {
+                if (m_textAlignment == value) return;
+                m_textAlignment = value;
+                SetVerticesDirty();
+            }
+        }
+
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
+            Text.LayoutQuads(vh, m_text, m_fontSize, color);
+        }
+    }
+
+    /// <summary>TextMeshPro text on a UI canvas.</summary>
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    /// <summary>TextMeshPro text in the world; like Unity's, it comes with a MeshRenderer.</summary>
+    [RequireComponent(typeof(MeshRenderer))]
+    public class TextMeshPro : TMP_Text
+    {
+        protected override void Awake()
+        {
+            base.Awake();
+            if (GetComponent<MeshRenderer>() == null)
+                gameObject.AddComponent<MeshRenderer>();
+        }
+    }
+}

@@ -1,0 +1,70 @@
+// Stand-in for Unity: UnityEngine.EventSystems.EventSystem. There is no raycasting here: the host
+// (which "taps" UI objects) says which UI object is under the finger through pointerOverObject.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+
+        /// <summary>The scene's event system: the first one registered (in Awake/OnEnable) that
+        /// is not destroyed or disabled since; null when there is none.</summary>
+        public static EventSystem current
+        {
+            get
+            {
+                s_Systems.RemoveAll(s => s == null);
+                return s_Systems.Count > 0 ? s_Systems[0] : null;
+            }
+            set
+            {
+                s_Systems.Remove(value);
+                if (value != null) s_Systems.Insert(0, value);
+            }
+        }
+
+        /// <summary>Host-only: the UI object under the current touch, or null.</summary>
+        public GameObject pointerOverObject;
+
+        /// <summary>True when the host put the pointer over a (not destroyed) UI object.</summary>
+        public bool IsPointerOverGameObject()
+        {
+            return pointerOverObject != null;
+        }
+
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            return IsPointerOverGameObject();
+        }
+
+        private void Register()
+        {
+            if (!s_Systems.Contains(this)) s_Systems.Add(this);
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            Register();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            Register();
+        }
+
+        protected override void OnDisable()
+        {
+            s_Systems.Remove(this);
+            base.OnDisable();
+        }
+
+        protected override void OnDestroy()
+        {
+            s_Systems.Remove(this);
+            base.OnDestroy();
+        }
+    }
+}

@@ -1,0 +1,124 @@
+// Stand-in for Unity: UnityEngine.UI.Text (legacy UI text). No font: the layout puts one square
+// quad of fontSize per visible character, left to right, a line fontSize high per '\n'.
+using System.Collections.Generic;
+
+namespace UnityEngine.UI
+{
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] private int m_FontSize = 14;
+        [SerializeField] private bool m_BestFit;
+        [SerializeField] private int m_MinSize = 10;
+        [SerializeField] private int m_MaxSize = 40;
+
+        [System.NonSerialized] private TextGenerator m_TextCache;
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set
+            {
+                if (value == null) value = string.Empty;
+                if (m_Text == value) return;
+                m_Text = value;
+                SetVerticesDirty();
+            }
+        }
+
+        public int fontSize
+        {
+            get { return m_FontSize; }
+            set
+            {
+                if (m_FontSize == value) return;
+                m_FontSize = value;
+                SetVerticesDirty();
+            }
+        }
+
+        public bool resizeTextForBestFit
+        {
+            get { return m_BestFit; }
+            set { if (m_BestFit == value) return; m_BestFit = value; SetVerticesDirty(); }
+        }
+
+        public int resizeTextMinSize
+        {
+            get { return m_MinSize; }
+            set { if (m_MinSize == value) return; m_MinSize = value; SetVerticesDirty(); }
+        }
+
+        public int resizeTextMaxSize
+        {
+            get { return m_MaxSize; }
+            set { if (m_MaxSize == value) return; m_MaxSize = value; SetVerticesDirty(); }
+        }
+
+        /// <summary>The generator of the text's layout; its values are those of the current settings.</summary>
+        public TextGenerator cachedTextGenerator
+        {
+            get
+            {
+                if (m_TextCache == null) m_TextCache = new TextGenerator();
+                m_TextCache.fontSizeUsedForBestFit = UsedFontSize();
+                return m_TextCache;
+            }
+        }
+
+        private int UsedFontSize()
+        {
+            if (!m_BestFit) return m_FontSize;
+            if (m_MaxSize < m_MinSize) return m_MinSize;
+            return System.Math.Clamp(m_FontSize, m_MinSize, m_MaxSize);
+        }
+
+        protected override void OnPopulateMesh(VertexHelper toFill)
+        {
+            toFill.Clear();
+            int size = UsedFontSize();
+            int lines = LayoutQuads(toFill, m_Text, size, color);
+            var gen = cachedTextGenerator;
+            gen.characterCount = m_Text.Length;
+            gen.lineCount = lines;
+        }
+
+        /// <summary>One quad (size x size) per non-whitespace character of s; returns the line count.</summary>
+        internal static int LayoutQuads(VertexHelper vh, string s, float size, Color32 color)
+        {
+            if (string.IsNullOrEmpty(s)) return 0;
+            var quad = new UIVertex[4];
+            float x = 0f, y = 0f;
+            int lines = 1;
+            foreach (char c in s)
+            {
+                if (c == '\n')
+                {
+                    x = 0f;
+                    y -= size;
+                    lines++;
+                    continue;
+                }
+                if (!char.IsWhiteSpace(c))
+                {
+                    quad[0] = Vert(x, y - size, color, 0f, 0f);
+                    quad[1] = Vert(x, y, color, 0f, 1f);
+                    quad[2] = Vert(x + size, y, color, 1f, 1f);
+                    quad[3] = Vert(x + size, y - size, color, 1f, 0f);
+                    vh.AddUIVertexQuad(quad);
+                }
+                x += size;
+            }
+            return lines;
+        }
+
+        private static UIVertex Vert(float x, float y, Color32 color, float u, float v)
+        {
+            var vert = UIVertex.simpleVert;
+            vert.position = new Vector3(x, y, 0f);
+            vert.color = color;
+            vert.uv0 = new Vector2(u, v);
+            return vert;
+        }
+    }
+}

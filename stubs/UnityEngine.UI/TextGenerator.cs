@@ -1,0 +1,15 @@
+// Stand-in for Unity: UnityEngine.TextGenerator, only what UI.Text.cachedTextGenerator reports.
+namespace UnityEngine
+{
+    public sealed class TextGenerator
+    {
+        /// <summary>The font size the last layout used (best fit: fontSize clamped to min..max).</summary>
+        public int fontSizeUsedForBestFit { get; internal set; }
+
+        /// <summary>Characters laid out by the last layout (whitespace included).</summary>
+        public int characterCount { get; internal set; }
+
+        /// <summary>Lines of the last layout.</summary>
+        public int lineCount { get; internal set; }
+    }
+}
