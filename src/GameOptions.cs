@@ -3,6 +3,11 @@ using UnityEngine;
 public class GameOptions: MonoBehaviour
 {
 
+    /// <summary>
+    /// The three worlds with their own art and sounds, numbered as Biome.
+    /// </summary>
+    public enum GameBiome { FirstGameBiome, SecondGameBiome, ThirdGameBiome }
+
     public static GameOptions Instance;
     private Biome biome;
     private int missionNumber;
