@@ -1,6 +1,7 @@
 using UnityEngine;
 using TMPro;
 using System;
+using System.Linq;
 
 /// <summary>
 /// Counts missions cleared in order across every biome and unlocks the highest tier whose record is
@@ -51,7 +52,7 @@ public class Adventurer : Achievement {
 		// Count passed missions
 		if(scene.name != "TwistedWay")return;
 
-		Array values = Enum.GetValues(typeof(Biome));
+		Biome[] values = Enum.GetValues(typeof(Biome)).Cast<Biome>().Distinct().ToArray();
 
 		foreach(Biome biome in values){
 

@@ -128,7 +128,7 @@ public class GamePrefsManager: MonoBehaviour
     /// </summary>
     public void Cheats()
     {
-        int biome_count = System.Enum.GetNames(typeof(Biome)).Length;
+        int biome_count = (int)Biome.Extreme + 1;
         for (int i = 0; i < biome_count; i++)
         {
             for (int j = 0; j < ManagerScript.MissionCount((Biome)i); j++)

@@ -88,8 +88,8 @@ public class SubMenuManager : MonoBehaviour
 	{
 		currentBiome = numBiome;
 
-		// Biomes above 2 share set 2 for sprites, colors and progress. currentBiome keeps the
-		// unclamped value.
+		// Biomes above 2 share set 2 for sprites and colors. Progress is read for currentBiome,
+		// which keeps the unclamped value.
 		if (numBiome > 2) numBiome = 2; //for Osuke Roca
 
 		defaultButtonSprite.sprite = sortedButtons[numBiome][currentButton];
@@ -100,7 +100,7 @@ public class SubMenuManager : MonoBehaviour
 
 		// A mission is unlocked if it is the first one or the previous mission has non-zero
 		// progress.
-		active = serial == 0 || (GamePrefsManager.GetPlayerProgress(numBiome, serial - 1) != 0);
+		active = serial == 0 || (GamePrefsManager.GetPlayerProgress(currentBiome, serial - 1) != 0);
 
         Color outlineColor = MenuManager.Instance.outLineColors[numBiome];
 
@@ -119,7 +119,7 @@ public class SubMenuManager : MonoBehaviour
             this.GetComponentInChildren<Text>().color = MenuManager.Instance.textColors[numBiome];
         }
 		
-		MissionStatus(numBiome, serial);
+		MissionStatus(currentBiome, serial);
 	}
 
 	private void MissionStatus(int numBiome, int missNum)
