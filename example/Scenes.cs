@@ -1,0 +1,15 @@
+// The start: the three scenes of the build, registered with the stand-in's SceneManager in place
+// of the Unity scene files.
+using UnityEngine;
+
+public static class Scenes
+{
+    public const string Menu = "MainMenu", Mission = "TwistedWay", Tutorial = "Tutorial";
+
+    public static void Register()
+    {
+        Engine.RegisterScene(0, Menu, MenuScene.Build);
+        Engine.RegisterScene(1, Mission, () => MissionScene.Build(tutorial: false));
+        Engine.RegisterScene(2, Tutorial, () => MissionScene.Build(tutorial: true));
+    }
+}
