@@ -321,9 +321,9 @@ public class FollowWaypointsScript : MonoBehaviour
                 // Progress is the fraction of points passed, e.g. row 5 of 20 gives 0.25.
                 Draw.SetCurrentLineProgress(column, (float)row / (float)list[column].Count);
             }
-            // Sets the expiry to a fraction of one frame ahead, so a point not passed within the
-            // next step is skipped.
-            lastPointAssignTime = Time.time + SINGLE_POINT_TIME_LIMIT * Time.deltaTime;
+            // Gives the next point SINGLE_POINT_TIME_LIMIT seconds; a point not passed by then is
+            // skipped.
+            lastPointAssignTime = Time.time + SINGLE_POINT_TIME_LIMIT;
 
             return false;
         }
