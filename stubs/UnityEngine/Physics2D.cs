@@ -82,6 +82,20 @@ namespace UnityEngine
     public static class Physics2D
     {
         static HashSet<long> s_Touching = new HashSet<long>();
+        static readonly HashSet<int> s_IgnoredLayers = new HashSet<int>();
+
+        /// <summary>The project's layer collision matrix: colliders on these two layers never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
+            if (ignore) s_IgnoredLayers.Add(key);
+            else s_IgnoredLayers.Remove(key);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return s_IgnoredLayers.Contains(Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2));
+        }
 
         internal static void Clear() { s_Touching.Clear(); }
 
@@ -101,6 +115,7 @@ namespace UnityEngine
                     Rigidbody2D ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null) continue;
                     if (ra != null && ra == rb) continue;
+                    if (GetIgnoreLayerCollision(colliders[i].gameObject.layer, colliders[j].gameObject.layer)) continue;
                     if (!Overlap(colliders[i], colliders[j])) continue;
                     long key = Key(colliders[i], colliders[j]);
                     now.Add(key);
