@@ -343,6 +343,8 @@ public class MenuManager : MonoBehaviour
                 mainMenuButtons[i].GetComponent<Button>().interactable = boughtPlane[nextPlain];
             }
         }
+        // Worlds not opened yet stay closed whatever the plane.
+        OpenWorld();
 
         if (nextPlainIndex < 0 || nextPlainIndex >= planesArray.Length)
             yield break;
@@ -743,6 +745,7 @@ public class MenuManager : MonoBehaviour
                 
             }
         }
+        OpenWorld();
     }
 
     private void PlaneButtonsManager()
