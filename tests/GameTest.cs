@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test plays the game from the start (example/'s scenes), with its own PlayerPrefs file.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly string prefsFile = Path.Combine(Path.GetTempPath(), "planegame-" + Guid.NewGuid().ToString("N") + ".txt");
+
+    protected GameTest()
+    {
+        PlayerPrefs.FilePath = prefsFile;
+    }
+
+    /// <summary>Starts the game at the main menu; prefs set before are what it finds saved.</summary>
+    protected static void StartGame()
+    {
+        GameHost.Start(PlayerPrefs.FilePath);
+    }
+
+    /// <summary>Runs the commands as typed in the example; returns what they printed.</summary>
+    protected static string Play(params string[] commands)
+    {
+        var output = new StringBuilder();
+        foreach (string command in commands)
+            output.Append(GameHost.Execute(command));
+        return output.ToString();
+    }
+
+    protected static T Get<T>(string objectName)
+    {
+        return GameObject.Find(objectName).GetComponent<T>();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(prefsFile);
+    }
+}
