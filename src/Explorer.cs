@@ -61,9 +61,9 @@ public class Explorer : Achievement {
 				  passedBiome = (int)biome + 1;
 				}
 			}
-			// Stops at the first completed biome in enum order, so a later completed biome never
-			// raises the tier.
-			if(passedBiome >= 1) break;
+			// Stops at the first biome not completed, so the tier is the last of the worlds
+			// completed in order.
+			if(passedBiome < (int)biome + 1) break;
 		}
 
 		// open an achievement
