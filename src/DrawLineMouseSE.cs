@@ -269,7 +269,8 @@ public class DrawLineMouseSE : MonoBehaviour {
             }
         }
 
-
+        // The float steps rarely land on 1 exactly, so the last step is snapped to the target.
+        Time.timeScale = isTimeSlowed ? slowedTimeScale : normalTimeScale;
     }
 
     public void StopSmoothDecelerationTimeCoroutine()
