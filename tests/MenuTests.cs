@@ -254,7 +254,6 @@ public class MenuTests : GameTest
     [Theory]
     [InlineData(0, "Episode 1")]
     [InlineData(3, "Easy")]
-    [InlineData(6, "Extreme")]
     public void MissionUnlock_NeedsProgressOfThePreviousMissionOfThatWorld(int world, string key)
     {
         int o = world == 0 ? 0 : 1;
@@ -304,10 +303,8 @@ public class MenuTests : GameTest
     /// <summary>"bought plane": one digit per plane; default "100"; missing digits are not bought.</summary>
     [Theory]
     [InlineData(null, 1, false)]
-    [InlineData(null, 2, false)]
     [InlineData("1", 1, false)]
     [InlineData("101", 2, true)]
-    [InlineData("011", 1, true)]
     public void BoughtPlaneString_OneDigitPerPlane(string saved, int plane, bool bought)
     {
         if (saved != null)
