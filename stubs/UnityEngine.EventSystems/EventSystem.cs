@@ -33,11 +33,6 @@ namespace UnityEngine.EventSystems
             return pointerOverObject != null;
         }
 
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return IsPointerOverGameObject();
-        }
-
         private void Register()
         {
             if (!s_Systems.Contains(this)) s_Systems.Add(this);

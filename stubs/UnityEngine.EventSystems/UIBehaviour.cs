@@ -13,11 +13,5 @@ namespace UnityEngine.EventSystems
         {
             return isActiveAndEnabled;
         }
-
-        /// <summary>True once the component was destroyed (Unity null).</summary>
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 }

@@ -27,12 +27,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        /// <summary>Removes every registration of this call (same target and method), as Unity does.</summary>
-        public void RemoveListener(UnityAction call)
-        {
-            m_Calls.RemoveAll(c => c.Equals(call));
-        }
-
         public override void RemoveAllListeners()
         {
             m_Calls.Clear();

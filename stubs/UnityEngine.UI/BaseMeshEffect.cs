@@ -5,12 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public interface IMeshModifier
-    {
-        void ModifyMesh(VertexHelper verts);
-    }
-
-    public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+    public abstract class BaseMeshEffect : UIBehaviour
     {
         [System.NonSerialized] private Graphic m_Graphic;
 
@@ -62,12 +57,6 @@ namespace UnityEngine.UI
                 m_EffectDistance = value;
                 if (graphic != null) graphic.SetVerticesDirty();
             }
-        }
-
-        public bool useGraphicAlpha
-        {
-            get { return m_UseGraphicAlpha; }
-            set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); }
         }
 
         /// <summary>For each vertex in start..end: appends the original at the end and turns the

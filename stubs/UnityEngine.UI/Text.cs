@@ -43,12 +43,6 @@ namespace UnityEngine.UI
             set { if (m_BestFit == value) return; m_BestFit = value; SetVerticesDirty(); }
         }
 
-        public int resizeTextMinSize
-        {
-            get { return m_MinSize; }
-            set { if (m_MinSize == value) return; m_MinSize = value; SetVerticesDirty(); }
-        }
-
         public int resizeTextMaxSize
         {
             get { return m_MaxSize; }

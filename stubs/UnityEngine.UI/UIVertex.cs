@@ -19,11 +19,5 @@ namespace UnityEngine
             uv0 = new Vector2(0f, 0f),
             uv1 = new Vector2(0f, 0f),
         };
-
-        public override string ToString()
-        {
-            return "UIVertex(" + position.x + ", " + position.y + ", " + position.z + " rgba "
-                + color.r + "," + color.g + "," + color.b + "," + color.a + ")";
-        }
     }
 }

@@ -12,9 +12,6 @@ namespace UnityEngine.UI
 
         public VertexHelper() { }
 
-        public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
-
         public void Clear()
         {
             m_Verts.Clear();
@@ -24,21 +21,6 @@ namespace UnityEngine.UI
         public void Dispose()
         {
             Clear();
-        }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i)
-        {
-            vertex = m_Verts[i];
-        }
-
-        public void SetUIVertex(UIVertex vertex, int i)
-        {
-            m_Verts[i] = vertex;
-        }
-
-        public void AddVert(UIVertex v)
-        {
-            m_Verts.Add(v);
         }
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
@@ -65,15 +47,6 @@ namespace UnityEngine.UI
                 m_Verts.Add(verts[i]);
             AddTriangle(start, start + 1, start + 2);
             AddTriangle(start + 2, start + 3, start);
-        }
-
-        /// <summary>Adds vertices with their own indices (relative to the added vertices).</summary>
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-        {
-            int start = m_Verts.Count;
-            if (verts != null) m_Verts.AddRange(verts);
-            if (indices != null)
-                foreach (var i in indices) m_Indices.Add(start + i);
         }
 
         /// <summary>Adds a triangle stream: every 3 vertices make one triangle.</summary>

@@ -10,8 +10,6 @@ namespace UnityEngine
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         readonly Dictionary<int, List<KeyValuePair<float, string>>> events = new Dictionary<int, List<KeyValuePair<float, string>>>();
 
-        public float speed = 1f;
-
         public static int StringToHash(string name)
         {
             unchecked
@@ -22,18 +20,11 @@ namespace UnityEngine
             }
         }
 
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && (bool)v; }
 
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { parameters[id] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) ? (float)v : 0f; }
-
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) ? (int)v : 0; }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 
@@ -52,11 +43,6 @@ namespace UnityEngine
                 });
             }
         }
-
-        public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
-
-        /// <summary>True once the trigger was set (and not reset).</summary>
-        public bool GetTrigger(string name) { return GetBool(name); }
 
         /// <summary>Host side: after the trigger is set, the clip it starts calls method on the object after delay seconds.</summary>
         public void AddEvent(string trigger, float delay, string method)

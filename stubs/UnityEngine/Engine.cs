@@ -426,11 +426,6 @@ namespace UnityEngine
             coroutines.Remove(c);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner && c.stack.Contains(routine)).ToArray()) StopCoroutine(c);
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var c in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToArray()) StopCoroutine(c);
@@ -544,7 +539,6 @@ namespace UnityEngine
         public static float unscaledTime { get { return s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float realtimeSinceStartup { get { return s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return s_Time; } }
 
         internal static void Reset()
         {
@@ -581,7 +575,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_Name; } }
         public int buildIndex { get { return m_Name == null ? -1 : m_Index; } }
-        public bool IsValid() { return m_Name != null; }
     }
 
     public static class SceneManager

@@ -82,14 +82,6 @@ namespace UnityEngine
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
         }
 
-        public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
         public static void SetString(string key, string value) { Set(key, 's', value); }
 
         public static string GetString(string key) { return GetString(key, string.Empty); }
@@ -97,12 +89,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
 
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            s_Values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {

@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Bounds bounds { get; private set; }
-        public float pixelsPerUnit { get { return 100f; } }
-        public Rect rect { get { return new Rect(0, 0, bounds.size.x * pixelsPerUnit, bounds.size.y * pixelsPerUnit); } }
 
         /// <summary>Host side: a blank placeholder sprite of the given size in world units.</summary>
         public static Sprite Blank(string name, float widthUnits = 1f, float heightUnits = 1f)
@@ -21,7 +19,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Color color = Color.white;
 
@@ -33,7 +30,6 @@ namespace UnityEngine
             color = source.color;
             foreach (var p in source.offsets) offsets[p.Key] = p.Value;
             foreach (var p in source.scales) scales[p.Key] = p.Value;
-            foreach (var p in source.floats) floats[p.Key] = p.Value;
         }
 
         public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
@@ -44,31 +40,18 @@ namespace UnityEngine
 
         public Vector2 GetTextureScale(string property) { Vector2 v; return scales.TryGetValue(property, out v) ? v : Vector2.one; }
 
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-
-        public void SetFloat(string property, float value) { floats[property] = value; }
-
-        public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0f; }
     }
 
     public class Font : Object
     {
         public Material material = new Material();
-
-        public Font() { }
-
-        public Font(string name) { this.name = name; }
     }
 
     public class Renderer : Component
     {
         Material m_SharedMaterial;
         Material m_Instance;
-
-        public bool enabled = true;
-        public int sortingOrder;
 
         public Material sharedMaterial
         {
@@ -85,8 +68,6 @@ namespace UnityEngine
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
         protected Bounds WorldBox(Bounds local)
         {
             Vector3 min = local.min, max = local.max;
@@ -101,8 +82,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         public override Bounds bounds { get { return sprite == null ? base.bounds : WorldBox(sprite.bounds); } }
     }
@@ -116,8 +95,6 @@ namespace UnityEngine
         public float startWidth = 1f;
         public float endWidth = 1f;
         public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public bool useWorldSpace = true;
 
         public int positionCount
         {
@@ -131,8 +108,6 @@ namespace UnityEngine
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 
-        public Vector3 GetPosition(int index) { return positions[index]; }
-
         public override Bounds bounds
         {
             get
@@ -145,7 +120,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
