@@ -3,8 +3,8 @@ using TMPro;
 using System;
 
 /// <summary>
-/// Unlocks a tier for the first biome whose missions are all cleared; the tier number is that
-/// biome's value plus one.
+/// Unlocks a tier for the last biome, in order, whose missions are all cleared; the tier number is
+/// that biome's value plus one.
 /// </summary>
 public class Explorer : Achievement {
 
