@@ -188,9 +188,6 @@ namespace UnityEngine
 
         internal virtual void Attach(GameObject go) { m_GameObject = go; }
 
-        // Called by the engine once the component is on its object (engine components set up here).
-        internal virtual void OnAttached() { }
-
         public GameObject gameObject { get { return m_GameObject; } }
 
         public Transform transform { get { return m_GameObject.transform; } }

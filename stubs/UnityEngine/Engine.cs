@@ -24,7 +24,7 @@ namespace UnityEngine
         /// <summary>Errors logged by the game (Debug.LogError) and exceptions thrown by its messages.</summary>
         public static readonly List<string> Errors = new List<string>();
 
-        public static bool Building { get; private set; }
+        internal static bool Building { get; private set; }
         public static bool HasQuit { get; internal set; }
 
         public static void RegisterScene(int buildIndex, string name, Action build)
@@ -116,7 +116,6 @@ namespace UnityEngine
         {
             GameObject go = c.gameObject;
             if (!go.isAsset) components.Add(c);
-            c.OnAttached();
             if (!go.isAsset && !Building && go.activeInHierarchy) AwakeComponent(c);
         }
 
