@@ -119,12 +119,15 @@ public class MenuTests : GameTest
     public void Credits_OnAndOff_AnyTapClosesThem()
     {
         StartGame();
-        Play("tap info");
+        Play("tap info", "wait 0.5");
+        ScreenFaderSE fader = Camera.main.GetComponent<ScreenFaderSE>();
         Assert.StartsWith("CREDITS", Get<TextMeshProUGUI>("Credits").text);
+        Assert.True(fader.screenColor && fader.overUI);
         Assert.False(On("biome 0"));
         Assert.False(On("info"));
-        Play("touch");
+        Play("touch", "wait 0.5");
         Assert.Equal("", Get<TextMeshProUGUI>("Credits").text);
+        Assert.True(fader.screenClear);
         Assert.True(On("biome 0"));
         Assert.True(On("info"));
         Assert.False(On("biome 1"));

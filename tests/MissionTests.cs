@@ -301,6 +301,7 @@ public class MissionTests : GameTest
         Play("wait 2", "tap pause", "wait 1");
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Music.isPlaying);
+        Assert.True(Get<ScreenFaderSE>("Screen Fader").screenColor);
         Assert.InRange(GameObject.Find("play").transform.position.y, -0.1f, 0.1f);
         float x = Plane.transform.position.x;
         Play(Up, "wait 1");
@@ -309,6 +310,7 @@ public class MissionTests : GameTest
         Play("tap play", "wait 1");
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Music.isPlaying);
+        Assert.True(Get<ScreenFaderSE>("Screen Fader").screenClear);
         Assert.InRange(GameObject.Find("play").transform.position.y, 6.5f, 7.1f);
         Assert.True(Plane.transform.position.x > x);
         Assert.Empty(Engine.Errors);
