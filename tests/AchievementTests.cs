@@ -87,12 +87,18 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
-    public void Job22_Loop_KeepsOnlyABetterRun()
+    public void Job22_Loop_CountsLoopsInFlight_KeepsOnlyABetterRun()
     {
-        PlayerPrefs.SetInt("Loop", 4);
-        FlyLevel1(); // level flight: no loop
+        PlayerPrefs.SetInt("Episode 1_0", 1);
+        StartGame();
+        Play("tap biome 0", "tap 1", "wait 2");
+        GameObject.Find("Player").transform.rotation = Quaternion.Euler(0, 0, 120); // nose over the top, as in a loop
+        Play("wait 40");
+        Assert.Equal(1, PlayerPrefs.GetInt("Loop"));
+
+        Play("tap Retry", "wait 2", LevelStroke, "wait 30"); // a level flight: no loop
         Assert.Equal("VICTORY", Get<UnityEngine.UI.Text>("FinalMissionText").text);
-        Assert.Equal(4, PlayerPrefs.GetInt("Loop"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Loop"));
         Assert.False(PlayerPrefs.HasKey("Loop tier"));
         Assert.Empty(Engine.Errors);
     }
