@@ -21,35 +21,19 @@ namespace TMPro
         public virtual string text
         {
             get { return m_text; }
-            set
-            {
-                if (value == null) value = string.Empty;
-                if (m_text == value) return;
-                m_text = value;
-                SetVerticesDirty();
-            }
+            set { SetProperty(ref m_text, value ?? string.Empty); }
         }
 
         public float fontSize
         {
             get { return m_fontSize; }
-            set
-            {
-                if (m_fontSize == value) return;
-                m_fontSize = value;
-                SetVerticesDirty();
-            }
+            set { SetProperty(ref m_fontSize, value); }
         }
 
         public TextAlignmentOptions alignment
         {
             get { return m_textAlignment; }
-            set
-            {
-                if (m_textAlignment == value) return;
-                m_textAlignment = value;
-                SetVerticesDirty();
-            }
+            set { SetProperty(ref m_textAlignment, value); }
         }
 
         protected override void OnPopulateMesh(VertexHelper vh)
@@ -68,11 +52,5 @@ namespace TMPro
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMeshPro : TMP_Text
     {
-        protected override void Awake()
-        {
-            base.Awake();
-            if (GetComponent<MeshRenderer>() == null)
-                gameObject.AddComponent<MeshRenderer>();
-        }
     }
 }

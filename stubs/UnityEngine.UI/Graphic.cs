@@ -17,23 +17,10 @@ namespace UnityEngine.UI
 
         [System.NonSerialized] private List<UIVertex> m_VertexStream = new List<UIVertex>();
 
-        protected Graphic()
-        {
-            // Unity dirties a graphic when it is enabled; here it is dirty from the start as well,
-            // in case the engine sends no OnEnable.
-            SetVerticesDirty();
-        }
-
         public virtual Color color
         {
             get { return m_Color; }
-            set
-            {
-                if (m_Color.r == value.r && m_Color.g == value.g && m_Color.b == value.b && m_Color.a == value.a)
-                    return;
-                m_Color = value;
-                SetVerticesDirty();
-            }
+            set { SetProperty(ref m_Color, value); }
         }
 
         public virtual bool raycastTarget
@@ -48,11 +35,6 @@ namespace UnityEngine.UI
         /// triangle, so 6 a quad), after the mesh effects. Empty until the first rebuild.</summary>
         public List<UIVertex> vertexStream { get { return m_VertexStream; } }
 
-        public virtual void SetAllDirty()
-        {
-            SetVerticesDirty();
-        }
-
         /// <summary>The mesh is rebuilt at the end of the frame (once the graphic is active).</summary>
         public virtual void SetVerticesDirty()
         {
@@ -60,10 +42,18 @@ namespace UnityEngine.UI
                 s_Dirty.Add(this);
         }
 
+        /// <summary>Sets a field that shapes the mesh; a change marks the graphic dirty.</summary>
+        protected void SetProperty<T>(ref T field, T value)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value)) return;
+            field = value;
+            SetVerticesDirty();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();
-            SetAllDirty();
+            SetVerticesDirty();
         }
 
         /// <summary>Fills vh with the graphic's own mesh (before effects). Default: nothing.</summary>

@@ -8,56 +8,30 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private int m_FontSize = 14;
-        [SerializeField] private bool m_BestFit;
+        [SerializeField] private bool m_BestFit = false;
         [SerializeField] private int m_MinSize = 10;
         [SerializeField] private int m_MaxSize = 40;
-
-        [System.NonSerialized] private TextGenerator m_TextCache;
 
         public virtual string text
         {
             get { return m_Text; }
-            set
-            {
-                if (value == null) value = string.Empty;
-                if (m_Text == value) return;
-                m_Text = value;
-                SetVerticesDirty();
-            }
+            set { SetProperty(ref m_Text, value ?? string.Empty); }
         }
 
         public int fontSize
         {
             get { return m_FontSize; }
-            set
-            {
-                if (m_FontSize == value) return;
-                m_FontSize = value;
-                SetVerticesDirty();
-            }
+            set { SetProperty(ref m_FontSize, value); }
         }
 
-        public bool resizeTextForBestFit
-        {
-            get { return m_BestFit; }
-            set { if (m_BestFit == value) return; m_BestFit = value; SetVerticesDirty(); }
-        }
+        public bool resizeTextForBestFit { get { return m_BestFit; } }
 
-        public int resizeTextMaxSize
-        {
-            get { return m_MaxSize; }
-            set { if (m_MaxSize == value) return; m_MaxSize = value; SetVerticesDirty(); }
-        }
+        public int resizeTextMaxSize { get { return m_MaxSize; } }
 
         /// <summary>The generator of the text's layout; its values are those of the current settings.</summary>
         public TextGenerator cachedTextGenerator
         {
-            get
-            {
-                if (m_TextCache == null) m_TextCache = new TextGenerator();
-                m_TextCache.fontSizeUsedForBestFit = UsedFontSize();
-                return m_TextCache;
-            }
+            get { return new TextGenerator { fontSizeUsedForBestFit = UsedFontSize() }; }
         }
 
         private int UsedFontSize()
@@ -70,27 +44,21 @@ namespace UnityEngine.UI
         protected override void OnPopulateMesh(VertexHelper toFill)
         {
             toFill.Clear();
-            int size = UsedFontSize();
-            int lines = LayoutQuads(toFill, m_Text, size, color);
-            var gen = cachedTextGenerator;
-            gen.characterCount = m_Text.Length;
-            gen.lineCount = lines;
+            LayoutQuads(toFill, m_Text, UsedFontSize(), color);
         }
 
-        /// <summary>One quad (size x size) per non-whitespace character of s; returns the line count.</summary>
-        internal static int LayoutQuads(VertexHelper vh, string s, float size, Color32 color)
+        /// <summary>One quad (size x size) per non-whitespace character of s.</summary>
+        internal static void LayoutQuads(VertexHelper vh, string s, float size, Color32 color)
         {
-            if (string.IsNullOrEmpty(s)) return 0;
+            if (string.IsNullOrEmpty(s)) return;
             var quad = new UIVertex[4];
             float x = 0f, y = 0f;
-            int lines = 1;
             foreach (char c in s)
             {
                 if (c == '\n')
                 {
                     x = 0f;
                     y -= size;
-                    lines++;
                     continue;
                 }
                 if (!char.IsWhiteSpace(c))
@@ -103,7 +71,6 @@ namespace UnityEngine.UI
                 }
                 x += size;
             }
-            return lines;
         }
 
         private static UIVertex Vert(float x, float y, Color32 color, float u, float v)

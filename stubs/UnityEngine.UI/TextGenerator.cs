@@ -5,11 +5,5 @@ namespace UnityEngine
     {
         /// <summary>The font size the last layout used (best fit: fontSize clamped to min..max).</summary>
         public int fontSizeUsedForBestFit { get; internal set; }
-
-        /// <summary>Characters laid out by the last layout (whitespace included).</summary>
-        public int characterCount { get; internal set; }
-
-        /// <summary>Lines of the last layout.</summary>
-        public int lineCount { get; internal set; }
     }
 }
