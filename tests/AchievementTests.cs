@@ -6,12 +6,19 @@ public class AchievementTests : GameTest
 {
     const string LevelStroke = "draw 400,540 500,620 600,700 700,718 800,718 900,718";
 
-    /// <summary>Opens world 0 and flies LEVEL 1 level through the coins; waits seconds after the stroke.</summary>
-    static void FlyLevel1(float seconds = 30)
+    /// <summary>Opens world 0 and starts LEVEL 1.</summary>
+    static void StartLevel1()
     {
         PlayerPrefs.SetInt("Episode 1_0", Mathf.Max(1, PlayerPrefs.GetInt("Episode 1_0")));
         StartGame();
-        Play("tap biome 0", "tap 1", "wait 2", LevelStroke, "wait " + seconds);
+        Play("tap biome 0", "tap 1", "wait 2");
+    }
+
+    /// <summary>Flies LEVEL 1 level through the coins; waits seconds after the stroke.</summary>
+    static void FlyLevel1(float seconds = 30)
+    {
+        StartLevel1();
+        Play(LevelStroke, "wait " + seconds);
     }
 
     static void ClearWorld(int world, int missions, int from = 0)
@@ -89,9 +96,7 @@ public class AchievementTests : GameTest
     [Fact]
     public void Job22_Loop_CountsLoopsInFlight_KeepsOnlyABetterRun()
     {
-        PlayerPrefs.SetInt("Episode 1_0", 1);
-        StartGame();
-        Play("tap biome 0", "tap 1", "wait 2");
+        StartLevel1();
         GameObject.Find("Player").transform.rotation = Quaternion.Euler(0, 0, 120); // nose over the top, as in a loop
         Play("wait 40");
         Assert.Equal(1, PlayerPrefs.GetInt("Loop"));
