@@ -314,7 +314,6 @@ namespace UnityEngine
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
-                else if (pair.Key is Transform t) ((Transform)pair.Value).localScale = t.localScale;
             foreach (var pair in map.ToArray())
                 if (pair.Value is Component c && !(c is Transform)) RegisterComponent(c);
             return (Object)map[original];
@@ -330,6 +329,7 @@ namespace UnityEngine
             if (parent != null) go.transform.SetParent(parent, false);
             go.transform.localPosition = source.transform.localPosition;
             go.transform.localRotation = source.transform.localRotation;
+            go.transform.localScale = source.transform.localScale;
             if (source.transform is RectTransform sr)
             {
                 var r = (RectTransform)go.transform;
