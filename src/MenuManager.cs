@@ -273,9 +273,9 @@ public class MenuManager : MonoBehaviour
                 StartCoroutine(DisappearingText(false));
             }
 
-            // When the mission submenu is open, Back returns to the main menu instead of counting
-            // toward exit, so the count is cleared.
-            if (subMenuButtons[0].activeSelf)
+            // When the mission submenu is open (slot 1 is shown in every world), Back returns to
+            // the main menu instead of counting toward exit, so the count is cleared.
+            if (subMenuButtons[1].activeSelf)
             {
                 ChangeMenuButtons(true);
                 PlaneButtonsManager();
@@ -837,8 +837,8 @@ public class MenuManager : MonoBehaviour
     public void InfoButton()
     {
         // The credits are toggled: opening them disables the menu buttons and hides the plane
-        // overlays. Closing them re-enables the buttons and re-runs OpenWorld, which closes locked
-        // world buttons again.
+        // overlays. Closing them re-enables the buttons (the worlds only for a bought plane) and
+        // re-runs OpenWorld, which closes locked world buttons again.
         screenFaderSE.Fader(.3f, new Color(0f, 0f, 0f, 0.95f), true);
 
         if (!infoState)
@@ -870,7 +870,7 @@ public class MenuManager : MonoBehaviour
             {
                 if (mainMenuButtons[i].name.Contains("biome"))
                 {
-                    mainMenuButtons[i].GetComponent<Button>().interactable = true;
+                    mainMenuButtons[i].GetComponent<Button>().interactable = boughtPlane[currentPlane];
                 }
             }
 

@@ -131,6 +131,8 @@ public class MenuTests : GameTest
         Assert.True(On("biome 0"));
         Assert.True(On("info"));
         Assert.False(On("biome 1"));
+        Play("swipe left", "wait 1", "tap info", "wait 0.5", "touch", "wait 0.5");
+        Assert.False(On("biome 0"));                  // plane 1 is not bought
         Assert.Empty(Engine.Errors);
     }
 
@@ -199,9 +201,9 @@ public class MenuTests : GameTest
     public void AndroidBack_ExitHint_SecondPressQuits_InWorldReturnsToMenu()
     {
         StartGame();
-        Play("tap biome 0", "back");
-        Assert.True(Active("biome 0"));
-        Assert.False(Active("0"));
+        Play("tap biome 3", "back");
+        Assert.True(Active("biome 3"));
+        Assert.False(Active("1"));
         Play("wait 3", "back");
         Assert.Equal("For exit press \"Back\" again", Text("Attention Exit"));
         Play("wait 2.5", "back");                  // too late: no quit, counting starts over
