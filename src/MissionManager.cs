@@ -287,7 +287,7 @@ public class MissionManager : MonoBehaviour {
             // when timeScale is 0.
             double incScoreValue = (newScore * deltaTime / 2);
 
-            if (scoreManager.presentScore > counted && !done) {
+            if (scoreManager.presentScore >= counted && !done) {
                 counted += incScoreValue;
                 int tempScore = (int)counted;
                 finalScore.text = tempScore.ToString();

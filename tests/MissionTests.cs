@@ -281,6 +281,10 @@ public class MissionTests : GameTest
         Assert.Equal(stars > 0 ? "VICTORY" : "DEFEAT", Text("FinalMissionText"));
         Assert.Equal(stars > 0, Get<Button>("NextMission").interactable);
         Assert.Equal(7 + (stars > 0 ? Score : 0), PlayerPrefs.GetInt("Largest score"));
+        // The count ends, a score of 0 too: its sound stops and the propellers' end animation starts.
+        Assert.Equal(Score.ToString(), Text("FinalScore"));
+        Assert.DoesNotContain(AudioContainer.Instance.sounds, s => s.isPlaying && s.clip.name == "CountSound");
+        Assert.True(MissionManager.Instance.animProp[0].GetBool("EndAnim"));
         Assert.Empty(Engine.Errors);
     }
 
