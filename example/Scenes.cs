@@ -9,8 +9,10 @@ public static class Scenes
     public static void Register()
     {
         // The project's layer collision matrix: a caught coin is moved to layer 1, which no longer
-        // touches the plane's layer 14, so it is not caught twice while it disappears.
+        // touches the plane's layer 14 nor the magnet field's default layer 0, so it is not caught
+        // twice while it disappears.
         Physics2D.IgnoreLayerCollision(1, 14);
+        Physics2D.IgnoreLayerCollision(1, 0);
         Engine.RegisterScene(0, Menu, MenuScene.Build);
         Engine.RegisterScene(1, Mission, () => MissionScene.Build(tutorial: false));
         Engine.RegisterScene(2, Tutorial, () => MissionScene.Build(tutorial: true));

@@ -233,6 +233,19 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void MagnetField_DoesNotCatchACoinCaughtJustBefore()
+    {
+        StartLevel(2, "1_4_2");
+        Play("wait 2", Up, "wait 1");
+        Transform coin = UnityEngine.Object.FindObjectsOfType<Block>().OrderBy(b => b.transform.position.x).First().transform.Find("Coin 2");
+        UnityEngine.Object.Instantiate(MissionManager.Instance.Magnet, coin.position + new Vector3(0.3f, 0, 0), Quaternion.identity);
+        Play("wait 30");
+        Assert.Equal(1, Plane.GetComponent<Player>().pickUpMagnet);
+        Assert.Equal(83 + 137 + 127, Score);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void Job20_Crash_Defeat_BigRetry_DrawingStopped_BestScoreSaved()
     {
         PlayerPrefs.SetInt("Largest score", 50);
