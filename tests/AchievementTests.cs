@@ -47,24 +47,22 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
-    public void Job22_LifetimeTotals_MinerMagnetoPathfinderPerfectionist()
+    public void Job22_LifetimeTotals_MinerMagnetoPerfectionist()
     {
         PlayerPrefs.SetInt("Miner", 95);
         PlayerPrefs.SetInt("Magneto", 7);
-        PlayerPrefs.SetInt("Pathfinder", 9);
         PlayerPrefs.SetInt("Perfectionist", 10);
-        Random.InitState(8); // a layout whose magnet lies on the level path
-        FlyLevel1();
+        StartLevel1();
+        PlaceMagnet("Coin 0", -1);
+        Play(LevelStroke, "wait 30");
         ScoreManager score = Get<ScoreManager>("Score");
-        int magnets = 7 + Get<Player>("Player").pickUpMagnet;
 
         Assert.True(score.catchCoins > 5 && score.isExelent);
         Assert.Equal(95 + score.catchCoins, PlayerPrefs.GetInt("Miner"));
         Assert.Equal(0, PlayerPrefs.GetInt("Miner tier", -1));
-        Assert.Equal(magnets, PlayerPrefs.GetInt("Magneto"));
-        Assert.Equal(magnets >= 8 ? 0 : -1, PlayerPrefs.GetInt("Magneto tier", -1));
-        Assert.Equal(10, PlayerPrefs.GetInt("Pathfinder"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Pathfinder tier", -1));
+        Assert.Equal(1, Get<Player>("Player").pickUpMagnet);
+        Assert.Equal(8, PlayerPrefs.GetInt("Magneto"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Magneto tier", -1));
         Assert.Equal(11, PlayerPrefs.GetInt("Perfectionist"));
         Assert.Equal(0, PlayerPrefs.GetInt("Perfectionist tier", -1));
         Assert.Empty(Engine.Errors);

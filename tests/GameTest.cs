@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,15 @@ public abstract class GameTest : IDisposable
     protected static T Get<T>(string objectName)
     {
         return GameObject.Find(objectName).GetComponent<T>();
+    }
+
+    /// <summary>In a mission: the only magnet pickup (the mission's own prefab), dx past a coin of
+    /// the first block, on the path of a flight through its coins.</summary>
+    protected static void PlaceMagnet(string coin, float dx)
+    {
+        MissionManager.Instance.chanceMagnetSpawn = 0;
+        Transform first = UnityEngine.Object.FindObjectsOfType<Block>().OrderBy(b => b.transform.position.x).First().transform;
+        UnityEngine.Object.Instantiate(MissionManager.Instance.Magnet, first.Find(coin).position + new Vector3(dx, 0, 0), Quaternion.identity);
     }
 
     public void Dispose()

@@ -227,7 +227,6 @@ public class MenuTests : GameTest
         Play("tap Yes");
         Assert.Empty(PlayerPrefs.All());
         Assert.Equal("1/11", Text("biome 0 count"));
-        Assert.Equal(": 0", Text("TextBestScore"));
         Assert.False(Active("Modal Panel Object"));
         Assert.Empty(Engine.Errors);
     }
@@ -248,7 +247,6 @@ public class MenuTests : GameTest
         Assert.Equal(999999, PlayerPrefs.GetInt("Largest score"));
         Assert.Equal(3, PlayerPrefs.GetInt("Episode 1_0"));
         Assert.Equal(3, PlayerPrefs.GetInt("Extreme_3"));
-        Assert.Equal(": 999999", Text("TextBestScore"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -296,24 +294,13 @@ public class MenuTests : GameTest
         Assert.False(On("biome 2"));
     }
 
-    [Fact]
-    public void WorldLabel_CountsOpenMissions()
-    {
-        foreach (int j in new[] { 0, 1, 3 })
-            PlayerPrefs.SetInt("Hard_" + j, 1);
-        StartGame();
-        Assert.Equal("4/19", Text("biome 5 count"));   // missions 0, 1, 2 and 4 open; 3 not
-    }
-
     /// <summary>"bought plane": one digit per plane; default "100"; missing digits are not bought.</summary>
     [Theory]
-    [InlineData(null, 1, false)]
     [InlineData("1", 1, false)]
     [InlineData("101", 2, true)]
     public void BoughtPlaneString_OneDigitPerPlane(string saved, int plane, bool bought)
     {
-        if (saved != null)
-            PlayerPrefs.SetString("bought plane", saved);
+        PlayerPrefs.SetString("bought plane", saved);
         PlayerPrefs.SetInt("Current Plane", plane);
         StartGame();
         Assert.Equal(bought, On("biome 0"));

@@ -152,15 +152,20 @@ public class MissionTests : GameTest
     public void Job17_CameraFollows_ParallaxScrolls_OldBlocksRemoved()
     {
         StartLevel(1, "1_2");
-        Transform cam = Camera.main.transform, hills = GameObject.Find("Hills").transform;
+        Transform cam = Camera.main.transform, hills = GameObject.Find("Hills").transform, clouds = GameObject.Find("Clouds").transform;
         Play("wait 2", Up, "wait 2");
-        float camX = cam.position.x, lead = camX - Plane.transform.position.x, hillsX = hills.position.x;
+        float camX = cam.position.x, lead = camX - Plane.transform.position.x, hillsX = hills.position.x, cloudsX = clouds.position.x;
         Play("wait 3");
-        Assert.InRange(cam.position.x - camX, 5f, 15f);
+        float moved = cam.position.x - camX;
+        Assert.InRange(moved, 5f, 15f);
         Assert.InRange(cam.position.x - Plane.transform.position.x, lead - 1, lead + 1);
-        Assert.NotEqual(hillsX - camX, hills.position.x - cam.position.x, 1);
+        Assert.InRange(hills.position.x - hillsX, moved / 2 - 0.2f, moved / 2 + 0.2f);
+        Assert.InRange(clouds.position.x - cloudsX, moved / 4 - 0.2f, moved / 4 + 0.2f);
         Play("wait 6");
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Block>());
+        // Tiles that fell behind were moved ahead: the view's right edge is still covered.
+        foreach (Transform layer in new[] { hills, clouds })
+            Assert.Contains(layer.Cast<Transform>(), t => t.position.x + 10 > cam.position.x + 8.9f);   // 20-unit tiles, 17.8-unit view
         Assert.Empty(Engine.Errors);
     }
 
@@ -237,8 +242,7 @@ public class MissionTests : GameTest
     {
         StartLevel(2, "1_4_2");
         Play("wait 2", Up, "wait 1");
-        Transform coin = UnityEngine.Object.FindObjectsOfType<Block>().OrderBy(b => b.transform.position.x).First().transform.Find("Coin 2");
-        UnityEngine.Object.Instantiate(MissionManager.Instance.Magnet, coin.position + new Vector3(0.3f, 0, 0), Quaternion.identity);
+        PlaceMagnet("Coin 2", 0.3f);
         Play("wait 30");
         Assert.Equal(1, Plane.GetComponent<Player>().pickUpMagnet);
         Assert.Equal(83 + 137 + 127, Score);
