@@ -99,7 +99,6 @@ namespace UnityEngine
             RunStarts();
             Broadcast("Update");
             Resume(CoroutinePhase.Update);
-            Broadcast("LateUpdate");
             AudioSource.AdvanceAll(Time.unscaledDeltaTime);
             RunTimers();
             Resume(CoroutinePhase.EndOfFrame);
@@ -117,12 +116,6 @@ namespace UnityEngine
             GameObject go = c.gameObject;
             if (!go.isAsset) components.Add(c);
             if (!go.isAsset && !Building && go.activeInHierarchy) AwakeComponent(c);
-        }
-
-        internal static void OnParentChanged(GameObject go)
-        {
-            Transform p = go.transform.parent;
-            if (p != null && p.gameObject.isAsset && !go.isAsset) MakePrefab(go);
         }
 
         internal static void OnBecameActive(GameObject go)
@@ -360,14 +353,14 @@ namespace UnityEngine
                     if (!IsEngineType(t) && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (f.Name == "awoken" || f.Name == "started") continue;
-                    f.SetValue(dst, CopyValue(f.GetValue(src), map, IsEngineType(t)));
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
             if (src is Behaviour sb && dst is Behaviour db)
                 typeof(Behaviour).GetField("m_Enabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(db, sb.enabled);
         }
 
-        static object CopyValue(object value, Dictionary<object, object> map, bool engineOwned)
+        static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value == null) return null;
             object mapped;
@@ -376,29 +369,22 @@ namespace UnityEngine
             if (value is Array a)
             {
                 var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, engineOwned), i);
+                for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
                 return na;
             }
             if (value is IDictionary dict)
             {
                 var nd = (IDictionary)Activator.CreateInstance(value.GetType());
-                foreach (DictionaryEntry e in dict) nd[e.Key] = CopyValue(e.Value, map, engineOwned);
+                foreach (DictionaryEntry e in dict) nd[e.Key] = CopyValue(e.Value, map);
                 return nd;
             }
             if (value is IList list && value.GetType().IsGenericType)
             {
                 var nl = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var item in list) nl.Add(CopyValue(item, map, engineOwned));
+                foreach (var item in list) nl.Add(CopyValue(item, map));
                 return nl;
             }
-            if (value.GetType().IsSerializable && !engineOwned && !(value is Delegate))
-            {
-                object copy = Activator.CreateInstance(value.GetType(), true);
-                foreach (var f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(value), map, false));
-                return copy;
-            }
-            return value;
+            return value; // other objects are shared: no component the game instantiates holds one
         }
 
         // ---- coroutines -------------------------------------------------------------------------
@@ -465,7 +451,6 @@ namespace UnityEngine
             if (y is WaitForSeconds ws) return Time.time >= c.since + ws.seconds;
             if (y is WaitForSecondsRealtime wr) return Time.realtimeSinceStartup >= c.since + wr.seconds;
             if (y is Coroutine other) return other.done;
-            if (y is CustomYieldInstruction cy) return !cy.keepWaiting;
             return true;
         }
 
@@ -482,14 +467,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -530,7 +507,6 @@ namespace UnityEngine
 
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get; private set; }
 
         public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
@@ -545,12 +521,10 @@ namespace UnityEngine
             s_InFixed = false;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
-            frameCount = 0;
         }
 
         internal static void BeginFrame()
         {
-            frameCount++;
             s_UnscaledDelta = 1f / 60f;
             s_Unscaled += s_UnscaledDelta;
             s_Delta = s_UnscaledDelta * timeScale;

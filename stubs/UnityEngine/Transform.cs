@@ -48,7 +48,6 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            Engine.OnParentChanged(gameObject);
         }
 
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
