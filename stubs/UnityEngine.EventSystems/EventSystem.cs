@@ -8,19 +8,14 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 
-        /// <summary>The scene's event system: the first one registered (in Awake/OnEnable) that
-        /// is not destroyed or disabled since; null when there is none.</summary>
+        /// <summary>The scene's event system: the first one registered (in Awake) that is not
+        /// destroyed since; null when there is none. Nothing in the game disables one.</summary>
         public static EventSystem current
         {
             get
             {
                 s_Systems.RemoveAll(s => s == null);
                 return s_Systems.Count > 0 ? s_Systems[0] : null;
-            }
-            set
-            {
-                s_Systems.Remove(value);
-                if (value != null) s_Systems.Insert(0, value);
             }
         }
 
@@ -33,33 +28,10 @@ namespace UnityEngine.EventSystems
             return pointerOverObject != null;
         }
 
-        private void Register()
-        {
-            if (!s_Systems.Contains(this)) s_Systems.Add(this);
-        }
-
         protected override void Awake()
         {
             base.Awake();
-            Register();
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            Register();
-        }
-
-        protected override void OnDisable()
-        {
-            s_Systems.Remove(this);
-            base.OnDisable();
-        }
-
-        protected override void OnDestroy()
-        {
-            s_Systems.Remove(this);
-            base.OnDestroy();
+            s_Systems.Add(this);
         }
     }
 }

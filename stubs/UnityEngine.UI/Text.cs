@@ -9,7 +9,6 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private bool m_BestFit = false;
-        [SerializeField] private int m_MinSize = 10;
         [SerializeField] private int m_MaxSize = 40;
 
         public virtual string text
@@ -31,20 +30,13 @@ namespace UnityEngine.UI
         /// <summary>The generator of the text's layout; its values are those of the current settings.</summary>
         public TextGenerator cachedTextGenerator
         {
-            get { return new TextGenerator { fontSizeUsedForBestFit = UsedFontSize() }; }
-        }
-
-        private int UsedFontSize()
-        {
-            if (!m_BestFit) return m_FontSize;
-            if (m_MaxSize < m_MinSize) return m_MinSize;
-            return System.Math.Clamp(m_FontSize, m_MinSize, m_MaxSize);
+            get { return new TextGenerator { fontSizeUsedForBestFit = m_FontSize }; }
         }
 
         protected override void OnPopulateMesh(VertexHelper toFill)
         {
             toFill.Clear();
-            LayoutQuads(toFill, m_Text, UsedFontSize(), color);
+            LayoutQuads(toFill, m_Text, m_FontSize, color);
         }
 
         /// <summary>One quad (size x size) per non-whitespace character of s.</summary>

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public sealed class TextGenerator
     {
-        /// <summary>The font size the last layout used (best fit: fontSize clamped to min..max).</summary>
+        /// <summary>The font size the last layout used: fontSize (nothing turns best fit on).</summary>
         public int fontSizeUsedForBestFit { get; internal set; }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for Unity: UnityEngine.UI.VertexHelper, the mesh a Graphic fills in OnPopulateMesh
 // and that mesh effects (BaseMeshEffect) rewrite. Vertices plus triangle indices.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         private readonly List<UIVertex> m_Verts = new List<UIVertex>();
         private readonly List<int> m_Indices = new List<int>();
@@ -16,11 +15,6 @@ namespace UnityEngine.UI
         {
             m_Verts.Clear();
             m_Indices.Clear();
-        }
-
-        public void Dispose()
-        {
-            Clear();
         }
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)

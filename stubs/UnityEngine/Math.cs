@@ -3,16 +3,9 @@
 // outside Unity. Only the members the scripts use (plus a few they rely on internally) are present;
 // the semantics follow Unity's: public fields, approximate ==, clamped Lerp, ZXY Euler order, etc.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    internal static class MathFormat
-    {
-        internal static readonly IFormatProvider Inv = CultureInfo.InvariantCulture.NumberFormat;
-        internal static string F(float v, string fmt) => v.ToString(fmt, Inv);
-    }
-
     // ------------------------------------------------------------------------------------------ Vector2
     public struct Vector2 : IEquatable<Vector2>
     {
@@ -58,9 +51,6 @@ namespace UnityEngine
         public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
         public override bool Equals(object other) => other is Vector2 v && Equals(v);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-
-        public override string ToString() =>
-            "(" + MathFormat.F(x, "F2") + ", " + MathFormat.F(y, "F2") + ")";
     }
 
     // ------------------------------------------------------------------------------------------ Vector3
@@ -114,9 +104,6 @@ namespace UnityEngine
         public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
         public override bool Equals(object other) => other is Vector3 v && Equals(v);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
-
-        public override string ToString() =>
-            "(" + MathFormat.F(x, "F2") + ", " + MathFormat.F(y, "F2") + ", " + MathFormat.F(z, "F2") + ")";
     }
 
     // --------------------------------------------------------------------------------------- Quaternion
@@ -190,7 +177,6 @@ namespace UnityEngine
                 }
                 return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         public static Quaternion Inverse(Quaternion q)
@@ -353,8 +339,6 @@ namespace UnityEngine
         public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
         public override bool Equals(object other) => other is Color32 c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-
-        public override string ToString() => "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
     }
 
     // ------------------------------------------------------------------------------------------- Random
@@ -372,12 +356,11 @@ namespace UnityEngine
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (maxInclusive - minInclusive) * value;
 
-        /// <summary>A random int in [min, max); min when they are equal; in (max, min] when max &lt; min.</summary>
+        /// <summary>A random int in [min, max); min when they are equal. The game never passes max &lt; min.</summary>
         public static int Range(int minInclusive, int maxExclusive)
         {
             if (minInclusive == maxExclusive) return minInclusive;
-            if (minInclusive < maxExclusive) return rng.Next(minInclusive, maxExclusive);
-            return (int)(minInclusive - rng.NextInt64(0, (long)minInclusive - maxExclusive));
+            return rng.Next(minInclusive, maxExclusive);
         }
     }
 

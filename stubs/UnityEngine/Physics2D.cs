@@ -71,7 +71,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
     }
@@ -131,8 +130,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
         }

@@ -1,11 +1,11 @@
-// Stand-in for Unity: PlayerPrefs, kept in a text file (one "type<TAB>key<TAB>value" line per key).
+// Stand-in for Unity: PlayerPrefs, kept in a text file (one "type<TAB>key<TAB>value" line per key;
+// no key or value the game saves holds a tab or a line break).
 // The host may point FilePath elsewhere (tests use a temporary file).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -33,31 +33,14 @@ namespace UnityEngine
             foreach (string line in File.ReadAllLines(s_Path))
             {
                 string[] part = line.Split('\t');
-                if (part.Length == 3) s_Values[Unescape(part[1])] = new KeyValuePair<char, string>(part[0][0], Unescape(part[2]));
+                if (part.Length == 3) s_Values[part[1]] = new KeyValuePair<char, string>(part[0][0], part[2]);
             }
         }
 
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(s_Path)));
-            File.WriteAllLines(s_Path, s_Values.Select(p => p.Value.Key + "\t" + Escape(p.Key) + "\t" + Escape(p.Value.Value)));
-        }
-
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n"); }
-
-        static string Unescape(string s)
-        {
-            var sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] == '\\' && i + 1 < s.Length)
-                {
-                    char c = s[++i];
-                    sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c);
-                }
-                else sb.Append(s[i]);
-            }
-            return sb.ToString();
+            File.WriteAllLines(s_Path, s_Values.Select(p => p.Value.Key + "\t" + p.Key + "\t" + p.Value.Value));
         }
 
         static void Set(string key, char type, string value)

@@ -49,10 +49,8 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             string dir = Path.Combine(Root, path);
-            if (Directory.Exists(dir))
-                return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal).Select(LoadFile).OfType<T>().ToArray();
-            string file = FindFile(path);
-            return file == null ? new T[0] : new[] { LoadFile(file) }.OfType<T>().ToArray();
+            if (!Directory.Exists(dir)) return new T[0];
+            return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal).Select(LoadFile).OfType<T>().ToArray();
         }
     }
 }
