@@ -146,15 +146,8 @@ public static class GameHost
         }
         if (list.Count == 0)
             return "error: draw needs points X,Y ...\n";
-        Draw(list.ToArray());
+        Stroke(list.ToArray());
         return "";
-    }
-
-    /// <summary>A stroke in screen pixels: Began at the first point, Moved through the others
-    /// (one a frame), Ended at the last.</summary>
-    public static void Draw(params Vector2[] points)
-    {
-        Stroke(points);
     }
 
     /// <summary>One tap on the screen off any button (its centre).</summary>
@@ -181,6 +174,8 @@ public static class GameHost
         Engine.Run(seconds);
     }
 
+    /// <summary>A stroke in screen pixels: Began at the first point, Moved through the others
+    /// (one a frame), Ended at the last.</summary>
     static void Stroke(Vector2[] points)
     {
         Pointer(null);
