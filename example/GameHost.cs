@@ -191,10 +191,13 @@ public static class GameHost
         Release();
     }
 
+    /// <summary>The one finger that every gesture uses; the host has no mouse.</summary>
+    const int FingerId = 0;
+
     static Touch Finger(Vector2 position, TouchPhase phase)
     {
         var t = new Touch();
-        t.fingerId = 0;
+        t.fingerId = FingerId;
         t.position = position;
         t.phase = phase;
         return t;
@@ -204,7 +207,10 @@ public static class GameHost
     {
         EventSystem current = EventSystem.current;
         if (current != null)
+        {
             current.pointerOverObject = over;
+            current.pointerOverId = FingerId;
+        }
     }
 
     static void Release()

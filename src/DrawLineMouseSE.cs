@@ -150,11 +150,11 @@ public class DrawLineMouseSE : MonoBehaviour {
 
     void Painting()
     {
-        // Touches over UI elements do not draw.
-        if (EventSystem.current.IsPointerOverGameObject())
-            return;
-
         currentTouch = getCurrentTouch();
+
+        // Touches over UI elements do not draw.
+        if (currentTouch.HasValue && EventSystem.current.IsPointerOverGameObject(currentTouch.Value.fingerId))
+            return;
 
         if (getDown())
         {

@@ -113,6 +113,9 @@ public class MissionTests : GameTest
         StartLevel(1);
         Play("wait 2");
         Assert.Equal("Ink: 20", Text("Ink"));
+        Play("tap Ink");                           // a touch on the UI draws nothing
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Line"));
+        Assert.Equal(1f, Time.timeScale);
         Play(Up);
         Assert.Single(GameObject.FindGameObjectsWithTag("Line"));
         Assert.InRange(Time.timeScale, 0.5f, 0.99f);

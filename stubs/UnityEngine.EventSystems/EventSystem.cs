@@ -1,5 +1,6 @@
 // Stand-in for Unity: UnityEngine.EventSystems.EventSystem. There is no raycasting here: the host
-// (which "taps" UI objects) says which UI object is under the finger through pointerOverObject.
+// (which "taps" UI objects) says which UI object is under which pointer through pointerOverObject
+// and pointerOverId.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -19,13 +20,18 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        /// <summary>Host-only: the UI object under the current touch, or null.</summary>
+        /// <summary>Host-only: the UI object under pointer pointerOverId, or null.</summary>
         public GameObject pointerOverObject;
 
-        /// <summary>True when the host put the pointer over a (not destroyed) UI object.</summary>
-        public bool IsPointerOverGameObject()
+        /// <summary>Host-only: the pointer over pointerOverObject: a touch's fingerId, or -1 for
+        /// the mouse.</summary>
+        public int pointerOverId = -1;
+
+        /// <summary>True when the host put this pointer (a touch's fingerId, or -1 for the mouse)
+        /// over a (not destroyed) UI object.</summary>
+        public bool IsPointerOverGameObject(int pointerId)
         {
-            return pointerOverObject != null;
+            return pointerOverObject != null && pointerOverId == pointerId;
         }
 
         protected override void Awake()
