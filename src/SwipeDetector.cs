@@ -14,8 +14,11 @@ public class SwipeDetector : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Swipe();
-        SwipeMobile();
+        // Touches also come as simulated mouse presses, so the mouse is read only with no finger down.
+        if (Input.touchCount > 0)
+            SwipeMobile();
+        else
+            Swipe();
     }
 
     private void Check()
@@ -32,13 +35,13 @@ public class SwipeDetector : MonoBehaviour
 
         currentSwipe.Normalize();
 
-        //swipe left
+        //swipe left: moves on to the right item, as the Right button does
         if ((currentSwipe.x < 0 && (currentSwipe.y > -0.5f && currentSwipe.y < 0.5f) && SwipeRight != null))
         {
             SwipeRight();
         }
 
-        //swipe right
+        //swipe right: moves back to the left item, as the Left button does
         if (currentSwipe.x > 0 && (currentSwipe.y > -0.5f && currentSwipe.y < 0.5f) && SwipeLeft != null)
         {
             SwipeLeft();

@@ -45,7 +45,12 @@ public class MenuTests : GameTest
     {
         StartGame();
         Assert.False(Active("Left"));
+        int swipes = 0;
+        System.Action count = () => swipes++;
+        SwipeDetector.SwipeRight += count;
         Play("swipe left", "wait 1");
+        SwipeDetector.SwipeRight -= count;
+        Assert.Equal(1, swipes);                   // once a gesture, though touches also act as the mouse
         Assert.Equal(0f, PlaneX(1));
         Assert.Equal("1000", Text("Price"));
         Assert.True(Get<Button>("Lock").enabled);
