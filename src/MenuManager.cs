@@ -253,9 +253,9 @@ public class MenuManager : MonoBehaviour
                 return;
             }
 
-            // Back handling: the first press starts a two-second window and shows the exit hint. A
-            // second press inside that window quits. A later press resets the count and starts
-            // over.
+            // Back handling: the first press starts a two-second window and shows the exit hint
+            // (not in the mission submenu, which Back closes). A second press inside that window
+            // quits. A later press starts over as a first press.
             if (countEsc == 0)
             {
                 lastPush = Time.time;
@@ -265,10 +265,11 @@ public class MenuManager : MonoBehaviour
 
             if (Time.time - lastPush > 2.0f)
             {
-                countEsc = 0;
+                countEsc = 1;
+                lastPush = Time.time;
             }
 
-            if (countEsc == 1)
+            if (countEsc == 1 && !subMenuButtons[1].activeSelf)
             {
                 StartCoroutine(DisappearingText(false));
             }

@@ -209,11 +209,13 @@ public class MenuTests : GameTest
         Play("tap biome 3", "back");
         Assert.True(Active("biome 3"));
         Assert.False(Active("1"));
+        Assert.Equal("", Text("Attention Exit"));  // closing a world shows no exit hint
         Play("wait 3", "back");
         Assert.Equal("For exit press \"Back\" again", Text("Attention Exit"));
-        Play("wait 2.5", "back");                  // too late: no quit, counting starts over
+        Play("wait 2.5", "back");                  // too late: no quit, this press starts over
         Assert.False(GameHost.HasQuit);
-        Play("back", "wait 1", "back");
+        Assert.Equal(1f, Get<Text>("Attention Exit").color.a);
+        Play("wait 1", "back");
         Assert.True(GameHost.HasQuit);
         Assert.Empty(Engine.Errors);
     }
