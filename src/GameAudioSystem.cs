@@ -78,7 +78,7 @@ public class AudioContainer : MonoBehaviour {
 	/// Next allowed play time per sound type, indexed by the enum value.
 	/// </summary>
 	private float[] soundsStartTime = new float[System.Enum.GetNames(typeof(SoundType)).Length];
-	private float _volumeSettings;
+	private float _volumeSettings = 1.0f;
 
 	public static AudioContainer Instance{ get{ return _Instance; } }
 	public float volumeSettings{
@@ -195,7 +195,7 @@ public class AudioContainer : MonoBehaviour {
 		audioSource.time = 0;
 		audioSource.pitch = pitch;
 		audioSource.clip = clip;
-		audioSource.volume = volume;
+		audioSource.volume = volume * volumeSettings;
 		audioSource.Play();
 		// Set after Play so playback starts playDelay seconds into the clip, not after a delay.
 		audioSource.time = playDelay;
