@@ -18,7 +18,7 @@ public class ScoreManager : MonoBehaviour
 
     public TextMeshProUGUI bonusText;
 
-    private Coroutine scoreCounting, scoreHighlight, bonusHighLight, bonusDeductCounting;
+    private Coroutine scoreCounting, scoreHighlight, bonusHighLight, bonusDeductCounting, bonusFade;
     
     private AchievementManager achievementManager_Script;
     private Block blockScript;
@@ -92,6 +92,7 @@ public class ScoreManager : MonoBehaviour
         }
 
         if (bonusHighLight != null) StopCoroutine(bonusHighLight);
+        if (bonusFade != null) StopCoroutine(bonusFade);
 
         bonusHighLight = StartCoroutine(BonusHightLight(0.5f));
     }
@@ -134,7 +135,7 @@ public class ScoreManager : MonoBehaviour
             if (t > 1)
             {
                 countingSpeedMultiplier = 1;
-                StartCoroutine(DecreaseAlpha(0.4f, 0.4f));
+                bonusFade = StartCoroutine(DecreaseAlpha(0.4f, 0.4f));
                 break;
             }
 
