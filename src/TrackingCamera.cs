@@ -47,6 +47,7 @@ public class TrackingCamera : MonoBehaviour
         waypointScript = player.GetComponent<FollowWaypointsScript>();
         cameraSpeed = waypointScript.minSpeed - 0.04f;
         returner = new Returner(waypointScript, transform, player.transform, leftLine);
+        oldPos = transform.position;
     }
 
     // Update is called once per frame
