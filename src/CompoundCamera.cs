@@ -22,6 +22,12 @@ public class CompoundCamera : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // The texture made in Start goes with the camera.
+        Destroy(renderTexture);
+    }
+
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         // The incoming source is ignored; only the combined texture reaches the output.

@@ -204,6 +204,12 @@ public class FollowWaypointsScript : MonoBehaviour
             }
         }
 
+        // The last pass may have moved past the last line.
+        if (GotNoPointsToFollow = CheckPointToFollow(list))
+        {
+            return;
+        }
+
 
 
 

@@ -450,8 +450,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 	/// <returns></returns>
 	IEnumerator MoveUpMenuButton() {
 		float max = 7;
-		// Starts from -4, although the menu button slides down to 0; its first frame jumps to -4.
-		float min = -4;
+		float min = 0;
 
 		for (float i = 0; i <= 1; i += 0.05f) {
 			float angle = i * Mathf.PI * 0.5f;
@@ -471,7 +470,8 @@ public class InGameUIManagerScript : MonoBehaviour {
 	/// <returns></returns>
 	IEnumerator MoveUpSoundsettings() {
 		float max = 7;
-		float min = 0;
+		// Starts from -4, where the sound button slid down to.
+		float min = -4;
 
 		for (float i = 0; i <= 1; i += 0.05f) {
 			float angle = i * Mathf.PI * 0.5f;

@@ -37,9 +37,9 @@ public class VerticalWiggling : MonoBehaviour
 
     void Update()
     {
-        // Each frame adds a fixed step whatever the frame time. Bobbing speed follows frame rate,
-        // and it stops when timeScale is 0.
-        currentT += Time.fixedDeltaTime * Time.timeScale * frequency * DOUBLE_PI;
+        // Each frame adds its own time, so bobbing runs at frequency whatever the frame rate, and
+        // it stops when timeScale is 0.
+        currentT += Time.deltaTime * frequency * DOUBLE_PI;
 
         if (currentT > DOUBLE_PI) currentT -= DOUBLE_PI;
         transform.localPosition = startPos + transform.up * amplitude * Mathf.Cos(currentT);

@@ -220,7 +220,7 @@ public class MissionTests : GameTest
         MissionManager.Instance.chanceMagnetSpawn = 0;
         Vector3 m = Camera.main.WorldToScreenPoint(magnet.transform.position);
         Vector3 p = Camera.main.WorldToScreenPoint(Plane.transform.position);
-        Play(FormattableString.Invariant($"draw {p.x + 60:0},{p.y:0} {m.x - 300:0},{m.y - 38:0} {m.x - 100:0},{m.y - 38:0} {m.x + 100:0},{m.y - 38:0} {m.x + 400:0},560"));
+        Play(FormattableString.Invariant($"draw {p.x + 60:0},{p.y:0} {m.x - 300:0},{m.y - 38:0} {m.x - 100:0},{m.y - 38:0} {m.x + 100:0},{m.y - 38:0} {m.x + 400:0},560 {m.x + 700:0},560"));
         for (int i = 0; i < 40 && !Player.magnetOn; i++) Play("wait 0.1");
         var player = Plane.GetComponent<Player>();
         Assert.True(Player.magnetOn);

@@ -250,7 +250,9 @@ namespace UnityEngine
             var go = obj as GameObject;
             if (go == null)
             {
-                var c = (Component)obj;
+                var c = obj as Component;
+                // An asset (a texture) is only marked destroyed.
+                if (c == null) { obj.destroyed = true; return; }
                 if (c is Transform) { DestroyNow(c.gameObject); return; }
                 DestroyComponent(c);
                 c.gameObject.components.Remove(c);
