@@ -40,12 +40,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>In a mission: the only magnet pickup (the mission's own prefab), dx past a coin of
-    /// the first block, on the path of a flight through its coins.</summary>
+    /// the first block, on the path of a flight through its coins; held still, not bobbing.</summary>
     protected static void PlaceMagnet(string coin, float dx)
     {
         MissionManager.Instance.chanceMagnetSpawn = 0;
+        foreach (MagnetDestroyer spawned in UnityEngine.Object.FindObjectsOfType<MagnetDestroyer>())
+            UnityEngine.Object.Destroy(spawned.gameObject);
         Transform first = UnityEngine.Object.FindObjectsOfType<Block>().OrderBy(b => b.transform.position.x).First().transform;
-        UnityEngine.Object.Instantiate(MissionManager.Instance.Magnet, first.Find(coin).position + new Vector3(dx, 0, 0), Quaternion.identity);
+        GameObject magnet = UnityEngine.Object.Instantiate(MissionManager.Instance.Magnet, first.Find(coin).position + new Vector3(dx, 0, 0), Quaternion.identity);
+        magnet.GetComponent<VerticalWiggling>().enabled = false;
     }
 
     public void Dispose()
