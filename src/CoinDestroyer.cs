@@ -50,15 +50,13 @@ public class CoinDestroyer : MonoBehaviour
             blockScript.coinsQuantity = blockScript.coinsQuantity - 1;
             if (blockScript.coinsQuantity <= 0)
             {
-                int diff = (int)blockScript.difficult;
-
-                switch (diff)
+                switch (blockScript.difficult)
                 {
                     // Bonus is 33 for easy, 44 for normal, and 55 for any other difficulty.
-                    case (int)Block.Difficult.EASY:
+                    case Block.Difficult.EASY:
                         scoreManager.AddBonus(33);
                         break;
-                    case (int)Block.Difficult.NORMAL:
+                    case Block.Difficult.NORMAL:
                         scoreManager.AddBonus(44);
                         break;
                     default:

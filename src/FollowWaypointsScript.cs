@@ -325,7 +325,7 @@ public class FollowWaypointsScript : MonoBehaviour
             if (list.Count > column)
             {
                 // Progress is the fraction of points passed, e.g. row 5 of 20 gives 0.25.
-                Draw.SetCurrentLineProgress(column, (float)row / (float)list[column].Count);
+                Draw.SetCurrentLineProgress(column, (float)row / list[column].Count);
             }
             // Gives the next point SINGLE_POINT_TIME_LIMIT seconds; a point not passed by then is
             // skipped.
@@ -435,7 +435,7 @@ public class FollowWaypointsScript : MonoBehaviour
         }
         else
         {
-            end = (byte)0xff;
+            end = 255;
             // For x <= 0 end is 255 and start is (127.5 - 255x) / (1 - x); e.g. x = -1 gives
             // 191.25.
             start = (currentPostionColor - end * x) / (1 - x);

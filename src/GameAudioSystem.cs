@@ -116,12 +116,12 @@ public class AudioContainer : MonoBehaviour {
 
 	public void ResetIndex(SoundType type){
 		int type_i = (int)type;
-		MyAudioList audioList = soundTypeByName[(type_i)];
+		MyAudioList audioList = soundTypeByName[type_i];
 		audioList.ResetIndex();
 	}
 
 	public static AudioSource PlaySound(SoundType type){
-		if((bool)Instance) {
+		if(Instance) {
 			return Instance.PrivatePlaySound(type);
 		}
 		return null;
@@ -130,11 +130,11 @@ public class AudioContainer : MonoBehaviour {
 	public AudioSource PrivatePlaySound(SoundType type) {
 		int type_i = (int)type;
 		// A type with no slot gets start time 0 and always plays.
-		float startTime = type_i < soundsStartTime.Length ? soundsStartTime[(type_i)] : 0.0f;
+		float startTime = type_i < soundsStartTime.Length ? soundsStartTime[type_i] : 0.0f;
 		// Calls within delayTime of the last play of this type are dropped and return null.
 		if(startTime <= Time.time){
-			MyAudioList audioList = soundTypeByName[(type_i)];
-			soundsStartTime[(type_i)] = Time.time + audioList.delayTime;
+			MyAudioList audioList = soundTypeByName[type_i];
+			soundsStartTime[type_i] = Time.time + audioList.delayTime;
 			MyAudioClip audioClip = audioList.NextClip();
 			return PlayClip(audioClip.audioClip, audioClip.volume, audioClip.playDelay, audioClip.pitch);
 		}

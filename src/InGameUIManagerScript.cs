@@ -140,7 +140,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 			// Uses Time.time, which stops advancing while timeScale is 0, so the growth freezes if
 			// the game is paused mid-animation.
 			float t = (Time.time - startTime) / animationTime;
-			countingSpeedMultiplier = 1f * t;
+			countingSpeedMultiplier = t;
 			titleText.fontSize = (int)(fontSize * Mathf.SmoothStep(0, 1, t));
 			// SmoothStep returns 0 at t = 0, and the font size is clamped to at least 1.
 			titleText.fontSize = (titleText.fontSize < 1) ? 1 : titleText.fontSize;

@@ -189,7 +189,7 @@ public class MissionManager : MonoBehaviour {
 
     void ChangeParallax(float posX, GameObject gObject) {
         Vector3 startPosition = new Vector3(posX, -.8f, 0.7f);
-        background = Instantiate(gObject, startPosition, Quaternion.identity) as GameObject;
+        background = Instantiate(gObject, startPosition, Quaternion.identity);
         background.GetComponent<SortingParallaxScript>().ChangeParallaxBiome(currentBiome);
     }
 
@@ -202,7 +202,7 @@ public class MissionManager : MonoBehaviour {
         }
 
         GameObject tempObj;
-        tempObj = Instantiate(block, pos, rot) as GameObject;
+        tempObj = Instantiate(block, pos, rot);
         Block blockTemp = tempObj.GetComponent<Block>();
         // Assigned after Instantiate, so it only takes effect if Block invokes OnCreate after this
         // point.

@@ -190,7 +190,7 @@ public class Player : MonoBehaviour {
         magnetOn = false;
         magnetField.SetActive(false);
         waypointScript.enabled = false;
-        GameObject.Find("UI Manager").GetComponent<InGameUIManagerScript>().position = new Vector3(transform.position.x, 0, 0 - 9.5f);
+        GameObject.Find("UI Manager").GetComponent<InGameUIManagerScript>().position = new Vector3(transform.position.x, 0, -9.5f);
     }
 
     void DestroyPlayer() {

@@ -98,23 +98,23 @@ public class Returner {
         t0 = t;
         float percent = (t1 - t0);
         float deltaSpeed = percent * deltaPostion / Time.deltaTime;
-        cameraSpeed = (float) (deltaSpeed + waypointScript.movementSpeed);
+        cameraSpeed = deltaSpeed + waypointScript.movementSpeed;
         if (timeLeft < 0) {
             // When time runs out, the camera snaps exactly onto the line, so easing leaves no
             // leftover error.
-            transform.position = new Vector3(destinationPosition.x + dist3, 0, 0 - 10);
+            transform.position = new Vector3(destinationPosition.x + dist3, 0, -10);
             cameraSpeed = waypointScript.movementSpeed;
             onLine = true;
         }
         else {
-            transform.position = new Vector3(destinationPosition.x + dist3 - deltaPostion * t, 0, 0 - 10);
+            transform.position = new Vector3(destinationPosition.x + dist3 - deltaPostion * t, 0, -10);
         }
 
         t1 = t0;
     }
 
     private void StayOnLine() {
-        transform.position = new Vector3(destinationPosition.x + dist3, 0, 0 - 10);
+        transform.position = new Vector3(destinationPosition.x + dist3, 0, -10);
         cameraSpeed = waypointScript.movementSpeed;
     }
 }

@@ -127,7 +127,7 @@ public class ScoreManager : MonoBehaviour
 
             // Counting speeds up while the bonus pops: the multiplier goes from 1 to 2 as t goes
             // from 0 to 1. ScoreHighlight writes the same field.
-            countingSpeedMultiplier = 1f * (1 + t * 1);
+            countingSpeedMultiplier = 1 + t;
             bonusText.fontSize = (int)(fontSize * (Mathf.SmoothStep(0, 1, t)));
             // SmoothStep is 0 at t = 0, so the size is clamped to at least 1.
             bonusText.fontSize = bonusText.fontSize < 1 ? 1 : bonusText.fontSize;
@@ -209,7 +209,7 @@ public class ScoreManager : MonoBehaviour
 
             // The score text shrinks from 160 (80 × 2) back to 80. The same multiplier also
             // doubles counting speed at first.
-            countingSpeedMultiplier = 2f - (1 * t);
+            countingSpeedMultiplier = 2f - t;
             pointsText.fontSize = (int)(fontSize * countingSpeedMultiplier);
 
             if (t > 1)

@@ -106,7 +106,7 @@ public class SubMenuManager : MonoBehaviour
 
         // The locked text color is the outline color raised by 30/255 in red and green and by
         // 5/255 in blue.
-        Color textDoesNotActive = new Color(outlineColor.r + 30 / 255f, outlineColor.g + 30 / 255f, outlineColor.b + 0x5 / 255f);
+        Color textDoesNotActive = new Color(outlineColor.r + 30 / 255f, outlineColor.g + 30 / 255f, outlineColor.b + 5 / 255f);
 
         if (active == false)
         {
@@ -130,7 +130,7 @@ public class SubMenuManager : MonoBehaviour
 		// markers.
 		if (transform.FindChild("Mission_Status(Clone)") == null)
 		{
-			missionStatus = Instantiate(prefab_MisStatus) as GameObject;
+			missionStatus = Instantiate(prefab_MisStatus);
 			missionStatus.transform.SetParent(transform, false);
 		}
 		else

@@ -23,7 +23,7 @@ public class TimeMagnetUI : MonoBehaviour
     {
         // Unity's bool conversion is false once the player is destroyed, so the label stops
         // updating.
-        if ((bool)(playerPosition))
+        if (playerPosition)
         {
             // Keeps the label 1.5 units above the player, in screen space.
             camPosition = Camera.main.WorldToScreenPoint(playerPosition.position + new Vector3(0, 1.5f, 0));
