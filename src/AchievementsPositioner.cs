@@ -26,8 +26,6 @@ public class AchievementsPositioner : MonoBehaviour
         float gapY = ((canvasHeight / buttonsY) - buttonHeight)* ((float)buttonsY / ((float)buttonsY + 1));
         float gapX = ((canvasWeigth / buttonsX) - buttonWeigth) * ((float)buttonsX / ((float)buttonsX + 1));
 
-        float aF = ((float)buttonsX / ((float)buttonsX + 1));
-
         for(int i=0; i<buttonsX; i++)
         {
             for (int j = 0; j < buttonsY; j++)
@@ -37,7 +35,7 @@ public class AchievementsPositioner : MonoBehaviour
                 int index = i + j * buttonsX;
                 if (index >= buttons.Length) break;
 
-                RectTransform r = buttons[i + j*buttonsX];
+                RectTransform r = buttons[index];
 
                 float offsetY = -(gapY + (buttonHeight + gapY) * j);
                 float offsetX = (gapX + buttonWeigth) * i + gapX;

@@ -115,9 +115,7 @@ public class AudioContainer : MonoBehaviour {
 	}
 
 	public void ResetIndex(SoundType type){
-		int type_i = (int)type;
-		MyAudioList audioList = soundTypeByName[type_i];
-		audioList.ResetIndex();
+		soundTypeByName[(int)type].ResetIndex();
 	}
 
 	public static AudioSource PlaySound(SoundType type){

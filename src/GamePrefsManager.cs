@@ -54,7 +54,7 @@ public class GamePrefsManager: MonoBehaviour
 
             PlayerPrefs.SetInt("Current Plane", currentPlane);
 
-            var p = Instantiate(plane[currentPlane], startPosition.transform.position, Quaternion.identity);
+            Instantiate(plane[currentPlane], startPosition.transform.position, Quaternion.identity);
         }
     }
 

@@ -191,9 +191,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 	/// screen.
 	/// </summary>
 	public void EndMissionGUI() {
-		GameObject buttonPause = pause;
-		Button buttonScript = buttonPause.GetComponent<Button>();
-		buttonScript.interactable = false;
+		pause.GetComponent<Button>().interactable = false;
 		EndMissionUI.SetActive(true);
 
 		//Set EndUI buttons active
@@ -241,9 +239,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 			}
 		}
 
-		GameObject buttonPause = pause;
-		Button buttonScript = buttonPause.GetComponent<Button>();
-		buttonScript.interactable = false;
+		pause.GetComponent<Button>().interactable = false;
 		EndMissionUI.SetActive(true);
         // Drawing is disabled before timeScale is zeroed, so no further line input reaches
         // DrawLineMouseSE.

@@ -227,8 +227,7 @@ public class MenuManager : MonoBehaviour
     {
         if (currentTouch.HasValue)
         {
-            TouchPhase tmp = currentTouch.Value.phase;
-            return tmp == TouchPhase.Began;
+            return currentTouch.Value.phase == TouchPhase.Began;
         }
         return false;
     }
@@ -722,12 +721,11 @@ public class MenuManager : MonoBehaviour
         {
             float t = (Time.time - StartTime) / animTime;
             color.a = isLock ? Mathf.SmoothStep(0, 0.5f, t) : Mathf.SmoothStep(0.5f, 0, t);
-            Color tmpColor;
-            tmpColor.a = isLock ? Mathf.SmoothStep(0, 1f, t) : Mathf.SmoothStep(1f, 0, t);
+            float alpha = isLock ? Mathf.SmoothStep(0, 1f, t) : Mathf.SmoothStep(1f, 0, t);
             shadowImage.color = color;
-            lockImage.color = new Color(1f, 1f, 1f, tmpColor.a);
-            smallLocklImage.color = new Color(1f, 1f, 1f, tmpColor.a);
-            priceText.color = new Color(1f, 199 / 255f, 34 / 255f, tmpColor.a);
+            lockImage.color = new Color(1f, 1f, 1f, alpha);
+            smallLocklImage.color = new Color(1f, 1f, 1f, alpha);
+            priceText.color = new Color(1f, 199 / 255f, 34 / 255f, alpha);
 
             // t is checked after drawing, so the final frame is drawn with t just past 1, where
             // SmoothStep clamps to the end value.
@@ -937,8 +935,6 @@ public class MenuManager : MonoBehaviour
         // Entry k = class * 8 + index, for example class 2, item 3 gives k = 19.
         int achievClasses = 4;
         int achievCount = 8;
-
-        int[] m = new int[achievClasses * achievCount];
 
         for (int i = 0; i < achievClasses; i++)
         {

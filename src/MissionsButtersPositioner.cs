@@ -45,10 +45,6 @@ public class MissionsButtersPositioner : MonoBehaviour {
 		RectTransform[] operativeButtons = buttons;
 
 
-		float multiplierOffsetFirstButton = (float)buttonsX / (float)(buttonsX + 1);
-
-		int index = numBiome != 0 ? -1 :0;
-
 		if (isSubMenu) {
 			// In a submenu for a non-zero biome, the first and last buttons are dropped from the
 			// grid and keep their existing layout.
@@ -64,7 +60,7 @@ public class MissionsButtersPositioner : MonoBehaviour {
 				if (missionNum >= operativeButtons.Length) {
 					break;
 				}
-				RectTransform buttonPosition = operativeButtons[i + j * buttonsX];
+				RectTransform buttonPosition = operativeButtons[missionNum];
 
 				float newPositionOffsetY = -(marginButtonHeight + (heightButton + marginButtonHeight) * j);
 

@@ -171,7 +171,7 @@ public class Player : MonoBehaviour {
         // Hysteresis: the sound plays on passing 45 degrees either way. It re-arms only after the
         // plane comes back within 35 degrees of level.
         if (!isNosedivePlayed && rotation > 45 && rotation < 315) {
-            AudioSource nosedive = AudioContainer.PlaySound(SoundType.NosediveSound);
+            AudioContainer.PlaySound(SoundType.NosediveSound);
             isNosedivePlayed = true;
         }
         if (rotation < 35 || rotation > 325) {

@@ -131,7 +131,6 @@ public class TutorialMission : MonoBehaviour
 
         // Unscaled time lets the fade run at real speed whatever Time.timeScale is.
         float startTime = Time.unscaledTime;
-        float delayTime = time;
 
         while (true)
         {
