@@ -497,7 +497,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 		// The tutorial (biome 0, mission 0) lives in build index 2; every other mission reuses the
 		// "TwistedWay" scene, configured from GameOptions.
 		if(biomeLevel == 0 && levelLevel == 0) {
-			SceneManager.LoadScene(2);
+			SceneManager.LoadScene((int)SubMenuCases.pressToStart);
 		}
 		else {
 			SceneManager.LoadScene("TwistedWay");

@@ -766,7 +766,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 0;
+        currentBiome = (int)Biome.EpisodeI;
         ChangeMenuButtons(false);
     }
 
@@ -774,7 +774,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 1;
+        currentBiome = (int)Biome.EpisodeII;
         ChangeMenuButtons(false);
     }
 
@@ -782,7 +782,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 2;
+        currentBiome = (int)Biome.EpisodeIII;
         ChangeMenuButtons(false);
     }
 
@@ -790,7 +790,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 3;
+        currentBiome = (int)Biome.Easy;
         ChangeMenuButtons(false);
     }
 
@@ -798,7 +798,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 4;
+        currentBiome = (int)Biome.Normal;
         ChangeMenuButtons(false);
     }
 
@@ -806,7 +806,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 5;
+        currentBiome = (int)Biome.Hard;
         ChangeMenuButtons(false);
     }
 
@@ -814,7 +814,7 @@ public class MenuManager : MonoBehaviour
     {
         buttonSound = AudioContainer.PlaySound(SoundType.ButtonSound);
 
-        currentBiome = 6;
+        currentBiome = (int)Biome.Extreme;
         ChangeMenuButtons(false);
     }
 

@@ -131,7 +131,7 @@ public class MissionManager : MonoBehaviour {
 
     void Update() {
         if (!endMission) {
-            if (activeScene == 1) {
+            if (activeScene == (int)SubMenuCases.plane) {
                 // distanceToBlock starts at 0, so the first block spawns as soon as the camera is
                 // 5 units past its start.
                 if (transform.position.x - LastXPosition >= distanceToBlock) {
@@ -149,7 +149,7 @@ public class MissionManager : MonoBehaviour {
         }
         else {
             if (atOnce) {
-                if (activeScene == 1) {
+                if (activeScene == (int)SubMenuCases.plane) {
                     Vector3 edgePosition = cam.ScreenToWorldPoint(edgePos);
                     // Placed one full gap past the right screen edge, so the border lands where
                     // the next block would have gone.

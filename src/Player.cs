@@ -10,7 +10,7 @@ public class Player : MonoBehaviour {
 
     public static bool magnetOn;
     public FollowWaypointsScript waypointScript;
-    public float timeLeftMagnet = 7;
+    public float timeLeftMagnet = defoultValue_TimeLeftMagnet;
     public int pickUpMagnet;
 
     private int idMagnetAnim = Animator.StringToHash("StartPulseAnim");
@@ -66,7 +66,7 @@ public class Player : MonoBehaviour {
     }
 
     void OnTriggerEnter2D(Collider2D coll) {
-        if (coll.gameObject.layer == 14) {
+        if (coll.gameObject.layer == (int)TagAndLayer.Magnet) {
             pickUpMagnet++;
             // Sound and field are started only when the magnet is off. Starting them again would
             // leave an earlier looping source playing.

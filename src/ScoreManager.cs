@@ -107,9 +107,9 @@ public class ScoreManager : MonoBehaviour
 
         switch (currentBiome)
         {    
-            case 0: AudioContainer.PlaySound(SoundType.FirstWorldBonusSound); break;
-            case 1: AudioContainer.PlaySound(SoundType.SecondWorldBonusSound); break;
-            case 2: AudioContainer.PlaySound(SoundType.ThirdWorldBonusSound); break;
+            case (int)GameOptions.GameBiome.FirstGameBiome: AudioContainer.PlaySound(SoundType.FirstWorldBonusSound); break;
+            case (int)GameOptions.GameBiome.SecondGameBiome: AudioContainer.PlaySound(SoundType.SecondWorldBonusSound); break;
+            case (int)GameOptions.GameBiome.ThirdGameBiome: AudioContainer.PlaySound(SoundType.ThirdWorldBonusSound); break;
         }
 
         bonusText.gameObject.SetActive(true);

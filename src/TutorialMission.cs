@@ -63,7 +63,7 @@ public class TutorialMission : MonoBehaviour
         GameOptions gameOptions = GameOptions.Instance;
         // The tutorial is set up only in build scene 2, in the sea biome, on mission 0, while the
         // PlayerPrefs flag is still 0. In any other scene the script stays enabled.
-        if (SceneManager.GetActiveScene().buildIndex == 2)
+        if (SceneManager.GetActiveScene().buildIndex == (int)SubMenuCases.pressToStart)
         {
             if (gameOptions.GetBiome() == Biome.SeaBiome)
             {
