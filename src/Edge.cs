@@ -11,7 +11,7 @@ public class Edge : MonoBehaviour {
     // Start is called before the first frame update
     void Start () {
         PlayerDeadEvent += new MethodContainer (InGameUIManagerScript.Instance.PlayerDead);
-        SaveScoreEvent += new MethodContainer (GamePrefsManager.Induce.SaveScore);
+        SaveScoreEvent += new MethodContainer (GamePrefsManager.Instance.SaveScore);
     }
 
     public void OnCollisionEnter2D (Collision2D coll) {

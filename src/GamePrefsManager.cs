@@ -3,7 +3,7 @@ using UnityEngine;
 public class GamePrefsManager: MonoBehaviour
 {
 
-    public static GamePrefsManager _Induce;
+    public static GamePrefsManager _Instance;
 
     public LoadingSpecialView loadingSpecialView;
 
@@ -32,18 +32,18 @@ public class GamePrefsManager: MonoBehaviour
         "Extreme"
     };
 
-    public static GamePrefsManager Induce
+    public static GamePrefsManager Instance
     {
         get
         {
-            return _Induce;
+            return _Instance;
         }
     }
 
     void Awake()
     {
         // Set on every Awake, so the latest scene's instance serves the static progress calls.
-        _Induce = this;
+        _Instance = this;
 
         // Only scenes with a "Start position" object spawn the selected plane there.
         startPosition = GameObject.Find("Start position");
@@ -99,12 +99,12 @@ public class GamePrefsManager: MonoBehaviour
 
     public static void SetPlayerProgress(int biomeCase, int missionNumber, int starsQuantity)
     {
-        Induce.PrivateSetPlayerProgress(biomeCase, missionNumber, starsQuantity);
+        Instance.PrivateSetPlayerProgress(biomeCase, missionNumber, starsQuantity);
     }
 
     public static int GetPlayerProgress(int biomeCase, int missionNumber)
     {
-        return Induce.PrivateGetPlayerProgress(biomeCase, missionNumber);
+        return Instance.PrivateGetPlayerProgress(biomeCase, missionNumber);
     }
 
     void PrivateSetPlayerProgress(int biomeCase, int missionNumber, int starsQuantity)

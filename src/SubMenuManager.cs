@@ -94,7 +94,7 @@ public class SubMenuManager : MonoBehaviour
 
 		defaultButtonSprite.sprite = sortedButtons[numBiome][currentButton];
 
-		currentButton = currentButton >= 2 ? currentButton = 0 : currentButton + 1;
+		currentButton = currentButton >= 2 ? 0 : currentButton + 1;
 
 		int serial = numBiome == 0 ? int.Parse(this.name) : int.Parse(this.name) - 1;
 
@@ -135,8 +135,8 @@ public class SubMenuManager : MonoBehaviour
 		}
 		else
 		{
-			Transform fangChildenTransform = transform.FindChild("Mission_Status(Clone)");
-			missionStatus = fangChildenTransform.gameObject;
+			Transform statusTransform = transform.FindChild("Mission_Status(Clone)");
+			missionStatus = statusTransform.gameObject;
 		}
 
 		int playerStatus = GamePrefsManager.GetPlayerProgress(numBiome, missNum);
@@ -180,6 +180,6 @@ public class SubMenuManager : MonoBehaviour
         missionNum = currentBiome == 0 ? int.Parse(this.gameObject.name) : int.Parse(this.gameObject.name) - 1;
 
 		//start game
-		GamePrefsManager.Induce.StartGame();
+		GamePrefsManager.Instance.StartGame();
     }    
 }

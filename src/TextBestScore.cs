@@ -11,7 +11,7 @@ public class TextBestScore : MonoBehaviour {
 	{
 		text = this.GetComponent<Text>();
 
-		bestScore = GamePrefsManager.Induce.BestScore();
+		bestScore = GamePrefsManager.Instance.BestScore();
 	}
 
 	/// <summary>
@@ -20,7 +20,7 @@ public class TextBestScore : MonoBehaviour {
 	/// </summary>
 	void Update()
 	{
-		text.text = ": " + GamePrefsManager.Induce.BestScore();
+		text.text = ": " + GamePrefsManager.Instance.BestScore();
 	}
 
 }
