@@ -143,7 +143,7 @@ public class BlocksController : MonoBehaviour
     /// accepted because difficulty 0 is valid and -1 marks "none". The retry loop ends because at
     /// least one value qualifies.
     /// </summary>
-    private int RandomNotZero(params int[] args)
+    private int RandomNotNegative(params int[] args)
     {
         for (int i = 0; i < args.Length; i++)
         {
@@ -202,23 +202,23 @@ public class BlocksController : MonoBehaviour
             int newIndex = RandomExcept(newBlocks);
             int oldIndex = RandomExcept(oldBlocks);
 
-            int finalBlockIndex = RandomNotZero(new int[] { newIndex, oldIndex });
+            int chosenPool = RandomNotNegative(new int[] { newIndex, oldIndex });
 
-            if(finalBlockIndex == -1)
+            if(chosenPool == -1)
                 break;
 
             // Position 0 of {newIndex, oldIndex} means the new-block count was picked.
-            bool isNewIndex = finalBlockIndex == 0;
-            int finalIndexBlock = isNewIndex ? newIndex : oldIndex;
+            bool isNewIndex = chosenPool == 0;
+            int difficulty = isNewIndex ? newIndex : oldIndex;
 
-            index = GetBlockIndex(isNewIndex, finalIndexBlock);
+            index = GetBlockIndex(isNewIndex, difficulty);
             // The sign is chosen at random. Block 0 stays 0 either way.
             index = Random.value < 0.5f ? index : -index;
 
             if(isNewIndex)
-                newBlocks[finalIndexBlock]--;
+                newBlocks[difficulty]--;
             else
-                oldBlocks[finalIndexBlock]--;
+                oldBlocks[difficulty]--;
 
             blocksByMission.Add(index);
         }

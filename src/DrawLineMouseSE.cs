@@ -46,9 +46,9 @@ public class DrawLineMouseSE : MonoBehaviour {
 
     private Vector3 firstPos;
 
-    private GameObject line2;
+    private GameObject currentLine;
 
-    private DrawingLine line2DrawingLine;
+    private DrawingLine currentDrawingLine;
 
     private Vector2 lastPaintedPoint;
 
@@ -162,15 +162,15 @@ public class DrawLineMouseSE : MonoBehaviour {
             lastPaintedPoint = firstPos;
 
             //Создаем объект с линией из префаба
-            line2 = Instantiate(linePrefab);
+            currentLine = Instantiate(linePrefab);
 
-            line2DrawingLine = line2.GetComponent<DrawingLine>();
+            currentDrawingLine = currentLine.GetComponent<DrawingLine>();
 
-            line2DrawingLine.AddMousePos(firstPos);
+            currentDrawingLine.AddMousePos(firstPos);
 
-            drawingLineList.Add(line2DrawingLine);
+            drawingLineList.Add(currentDrawingLine);
             
-            pointsToFollow.Line = line2;
+            pointsToFollow.Line = currentLine;
 
             lastPointTime = Time.time;
             isPainted = true;
@@ -204,8 +204,8 @@ public class DrawLineMouseSE : MonoBehaviour {
                 lastPaintedPoint = position;
                 ink -= dist;
 
-                line2DrawingLine.AddDistance(dist);
-                line2DrawingLine.AddMousePos(position);
+                currentDrawingLine.AddDistance(dist);
+                currentDrawingLine.AddMousePos(position);
                 
                 lastPointTime = Time.time;
                 isPainted = true;

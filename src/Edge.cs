@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Edge : MonoBehaviour {
-    public delegate void MethodContainer(); // 여러 함수를 told 하는 container
+    public delegate void MethodContainer(); // 여러 함수를 hold 하는 container
 
     private bool once = true;
 

@@ -161,10 +161,10 @@ public class FollowWaypointsScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when p projects before v on the segment v-w, i.e. the plane has already passed
-    /// v; a zero-length segment also counts as passed.
+    /// Returns true when p projects before v on the segment v-w, i.e. the plane has not reached v
+    /// yet; a zero-length segment also counts as not reached.
     /// </summary>
-    bool distanceToLineSquared(Vector2 p, Vector2 v, Vector2 w)
+    bool isBeforeSegmentStart(Vector2 p, Vector2 v, Vector2 w)
     {
         float l2 = dist2(v, w);
         if (l2 == 0) return true;
@@ -375,7 +375,7 @@ public class FollowWaypointsScript : MonoBehaviour
 
     /// <summary>
     /// Searches ahead with doubling steps (1, 2, 4, ...) for the first point more than 1 unit away,
-    /// then tests whether the plane is already past the current point along that direction.
+    /// then returns true while the plane has not reached the current point in that direction.
     /// </summary>
     bool checkPoint(List<List<Vector3>> list)
     {
@@ -421,7 +421,7 @@ public class FollowWaypointsScript : MonoBehaviour
         }
 
 
-        return distanceToLineSquared(transform.position, currentPoint,
+        return isBeforeSegmentStart(transform.position, currentPoint,
                                      list[localColumnIndex][localRowIndex]);
     }
 

@@ -222,7 +222,7 @@ public class AudioContainer : MonoBehaviour {
 
 		GameObject go = Instantiate(AudioSource);
 		// Biomes above 2 fall back to 0, so the index stays within the four clips.
-		int rndClip = MenuManager.currentBiome > 2 ? 0 : MenuManager.currentBiome;
+		int biomeClip = MenuManager.currentBiome > 2 ? 0 : MenuManager.currentBiome;
 
 		backgoundAudioSource = go.GetComponent<AudioSource>();
 		backgoundAudioSource.gameObject.name = "Background AudioSource";
@@ -232,7 +232,7 @@ public class AudioContainer : MonoBehaviour {
 		if(SceneManager.GetActiveScene().buildIndex == 0){
 			backgoundAudioSource.clip = audioBackgrounds[0];
 		}else{
-			backgoundAudioSource.clip = audioBackgrounds[rndClip + 1];
+			backgoundAudioSource.clip = audioBackgrounds[biomeClip + 1];
 		}
 		backgoundAudioSource.priority = 100;
 		backgoundAudioSource.loop = true;

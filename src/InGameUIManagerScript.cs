@@ -493,10 +493,10 @@ public class InGameUIManagerScript : MonoBehaviour {
 		AudioContainer.PlaySound(SoundType.ButtonSound);
 
 		int biomeLevel = (int)GameOptions.Instance.GetBiome();
-		int levelLevel = GameOptions.Instance.GetMissionNumber();
+		int missionNumber = GameOptions.Instance.GetMissionNumber();
 		// The tutorial (biome 0, mission 0) lives in build index 2; every other mission reuses the
 		// "TwistedWay" scene, configured from GameOptions.
-		if(biomeLevel == 0 && levelLevel == 0) {
+		if(biomeLevel == 0 && missionNumber == 0) {
 			SceneManager.LoadScene((int)SubMenuCases.pressToStart);
 		}
 		else {

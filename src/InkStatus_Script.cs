@@ -43,12 +43,12 @@ public class InkStatus_Script : MonoBehaviour {
 		Color cellColor;
 		// Dividing by 10 assumes ten cells: 0 to 5 lerps color 2 to 1, and 5 to 10 lerps color 1
 		// to 0.
-		float cellColorDict = (float)activeIndex / 10;
-		if (cellColorDict < .5) {
-			cellColor = Color.Lerp(cellColors[2], cellColors[1], cellColorDict * 2);
+		float fillRatio = (float)activeIndex / 10;
+		if (fillRatio < .5) {
+			cellColor = Color.Lerp(cellColors[2], cellColors[1], fillRatio * 2);
 		}
 		else {
-			cellColor = Color.Lerp(cellColors[1], cellColors[0], (cellColorDict - 0.5f) * 2);
+			cellColor = Color.Lerp(cellColors[1], cellColors[0], (fillRatio - 0.5f) * 2);
 		}
 
 		for (int x = 0; x < spriteInkCells.Length; x++) {

@@ -54,10 +54,10 @@ public class Magneto : Achievement {
 		if(scene.name != "TwistedWay")return;
 
     // Example: 3 picked now plus 12 stored gives 15, which reaches tier index 1.
-    int pmg = player_Script.pickUpMagnet;
-    int playerPref = PlayerPrefs.GetInt("Magneto", 0);
+    int pickedUp = player_Script.pickUpMagnet;
+    int storedMagnets = PlayerPrefs.GetInt("Magneto", 0);
 
-    magnets = pmg + playerPref;
+    magnets = pickedUp + storedMagnets;
     // The total is written on every finished run, so calling this twice in one run adds the run's
     // pickups twice.
     PlayerPrefs.SetInt("Magneto", magnets);

@@ -105,10 +105,10 @@ public class MenuManager : MonoBehaviour
             // The default "100" marks only the first plane as owned. Planes past the end of the
             // string count as not bought, so adding planes never needs a migration.
             string buildString = PlayerPrefs.GetString("bought plane", "100");
-            char getnerChar = i < buildString.Length ? buildString[i] : '0';
+            char boughtChar = i < buildString.Length ? buildString[i] : '0';
             // GetNumericValue returns -1 for a non-digit; Convert.ToBoolean treats any non-zero
             // value as true, so a stray character reads as bought.
-            int NumberFromChar = i < buildString.Length ? (int)Char.GetNumericValue(getnerChar) : 0;
+            int NumberFromChar = i < buildString.Length ? (int)Char.GetNumericValue(boughtChar) : 0;
             boughtPlane.Add(Convert.ToBoolean(NumberFromChar));
         }
 
@@ -483,10 +483,10 @@ public class MenuManager : MonoBehaviour
         }
         // The count of active submenu slots is the biome's mission count. Other biomes get one
         // extra slot because slot 0 is skipped for them.
-        int similarity = currentBiome == 0 ? ManagerScript.MissionCount((Biome)currentBiome) : ManagerScript.MissionCount((Biome)currentBiome) + 1;
+        int slotCount = currentBiome == 0 ? ManagerScript.MissionCount((Biome)currentBiome) : ManagerScript.MissionCount((Biome)currentBiome) + 1;
         for (int i = 0; i < subMenuButtons.Length; i++)
         {
-            if (i < similarity)
+            if (i < slotCount)
             {
                 if (i == 0 && currentBiome > 0)
                     continue;

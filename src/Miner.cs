@@ -51,10 +51,10 @@ public class Miner : Achievement {
 
     if(scene.name != "TwistedWay")return;
 
-    int currentPly = PlayerPrefs.GetInt("Miner", 0);
+    int storedCoins = PlayerPrefs.GetInt("Miner", 0);
 
     // count of catching coins
-    catchCoins = scoreManager_Script.catchCoins + currentPly;
+    catchCoins = scoreManager_Script.catchCoins + storedCoins;
 
 		// store all catches
     PlayerPrefs.SetInt("Miner", catchCoins);

@@ -61,7 +61,7 @@ public class MissionManager : MonoBehaviour {
     private int missionNum;
     private int blocksQuantity;
     private int easyNecessaryUsedBlocks;
-    private int normalnormalNecessaryUsedBlocks;
+    private int normalNecessaryUsedBlocks;
     private int hardNecesarryUsedBlocks;
     private int starsQuantity;
     private int activeScene;
@@ -117,7 +117,7 @@ public class MissionManager : MonoBehaviour {
         scoreManager = GameObject.Find("Score").GetComponent<ScoreManager>();
         blocksQuantity = missionScript.blocksQuantity;
         easyNecessaryUsedBlocks = missionScript.newEasyBlocks;
-        normalnormalNecessaryUsedBlocks = missionScript.newNormalBlocks;
+        normalNecessaryUsedBlocks = missionScript.newNormalBlocks;
         hardNecesarryUsedBlocks = missionScript.newHardBlocks;
         FirstStarCost = missionScript.firstStarCost;
         SecondStarCost = missionScript.secondStarCost;

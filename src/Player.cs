@@ -32,8 +32,8 @@ public class Player : MonoBehaviour {
     public delegate void EndMissionAction();
     public event EndMissionAction EndMissionEvent;
 
-    private Quaternion desRot = Quaternion.Euler(0, 0, -30);
-    private Quaternion desRot2 = Quaternion.Euler(0, 0, 0);
+    private Quaternion diveRot = Quaternion.Euler(0, 0, -30);
+    private Quaternion levelRot = Quaternion.Euler(0, 0, 0);
 
     void Awake() {
         magnetOn = false;
@@ -91,11 +91,11 @@ public class Player : MonoBehaviour {
 
     private void LaunchPullCoins() {
         timeLeftMagnet -= Time.deltaTime;
-        float tempFloat = timeLeftMagnet / defoultValue_TimeLeftMagnet;
+        float magnetTimeShare = timeLeftMagnet / defoultValue_TimeLeftMagnet;
 
         // The field pulses once less than 40% of the full duration is left, that is under 2.8
         // seconds.
-        if (tempFloat < 0.4f) {
+        if (magnetTimeShare < 0.4f) {
             magnetAnim.SetBool(idMagnetAnim, true);
         }
         else {
@@ -141,10 +141,10 @@ public class Player : MonoBehaviour {
         if (waypointScript.GotNoPointsToFollow) {
 
             if (transform.position.y >= posY) {
-                MoveAtAngle(desRot, 50);
+                MoveAtAngle(diveRot, 50);
             }
             else {
-                MoveAtAngle(desRot2, 100);
+                MoveAtAngle(levelRot, 100);
             }
         }
     }

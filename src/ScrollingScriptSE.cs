@@ -51,7 +51,7 @@ public class ScrollingScriptSE : MonoBehaviour {
         Vector3 vector = new Vector3(delta, 0);
 
         transform.Translate(vector);
-        ChutChut();
+        LoopBackgroundParts();
     }
     void FixedUpdate2() {
         directionRight = camera.direction > 0;
@@ -72,10 +72,10 @@ public class ScrollingScriptSE : MonoBehaviour {
             Camera.main.transform.Translate(vector);
         }
 
-        ChutChut();
+        LoopBackgroundParts();
     }
 
-    void ChutChut() {
+    void LoopBackgroundParts() {
         // Check if the child is already above the left edge
         if (isLooping) {
             Transform firstChild = backgroundPart.FirstOrDefault();
