@@ -198,7 +198,6 @@ public class BlocksController : MonoBehaviour
 
         while (true)
         {
-            int index;
             int newIndex = RandomExcept(newBlocks);
             int oldIndex = RandomExcept(oldBlocks);
 
@@ -211,7 +210,7 @@ public class BlocksController : MonoBehaviour
             bool isNewIndex = chosenPool == 0;
             int difficulty = isNewIndex ? newIndex : oldIndex;
 
-            index = GetBlockIndex(isNewIndex, difficulty);
+            int index = GetBlockIndex(isNewIndex, difficulty);
             // The sign is chosen at random. Block 0 stays 0 either way.
             index = Random.value < 0.5f ? index : -index;
 
@@ -315,9 +314,7 @@ public class BlocksController : MonoBehaviour
             string[] missionIndexes = loadedMissionData.Split(separator);
 
             // Parse restores the signs chosen in GeneratingMission.
-            int[] indexes = missionIndexes.ToList().ConvertAll(x=>System.Int32.Parse(x)).ToArray();
-            
-            return indexes;
+            return missionIndexes.ToList().ConvertAll(x=>int.Parse(x)).ToArray();
         }
 
         return GeneratingMission(mission, biomeCase, missionNum);

@@ -174,8 +174,6 @@ public class MenuManager : MonoBehaviour
         
         buttonOfWorlds = new GameObject[7];
         int k = 0;
-
-        int u = 0;
         for (int i = 0; i < mainMenuButtons.Length; i++)
         {
             // Biome buttons are picked by name in mainMenuButtons order, so that order must match
@@ -184,7 +182,7 @@ public class MenuManager : MonoBehaviour
             {
                 buttonOfWorlds[k] = mainMenuButtons[i];
                 Text text = mainMenuButtons[i].GetComponentInChildren<Text>();
-                text.text = progressArray[k].ToString() + "/" + ManagerScript.MissionCount((Biome)u++).ToString();
+                text.text = progressArray[k].ToString() + "/" + ManagerScript.MissionCount((Biome)k).ToString();
                 k++;
             }
         }

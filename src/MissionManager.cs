@@ -174,12 +174,11 @@ public class MissionManager : MonoBehaviour {
     int numCurrentBlock;
 
     Block SpawnBlock(Vector3 newPos) {
-        GameObject block;
         // currentQueue must never reach blocksQuantity. This holds because endMission stops
         // spawning once residueBlocks hits zero.
         int typeNum = indexesUsedBlocks[currentQueue++];
 
-        block = BlocksController.Instance.GetBlock(Mathf.Abs(typeNum));
+        GameObject block = BlocksController.Instance.GetBlock(Mathf.Abs(typeNum));
 
         int rot = typeNum < 0 ? 180 : 0;
         GameObject tempObj = CreateBlock(new Vector3(newPos.x, 0, 0.03f), block, Quaternion.Euler(0, rot, 0));
@@ -201,8 +200,7 @@ public class MissionManager : MonoBehaviour {
             endMission = true;
         }
 
-        GameObject tempObj;
-        tempObj = Instantiate(block, pos, rot);
+        GameObject tempObj = Instantiate(block, pos, rot);
         Block blockTemp = tempObj.GetComponent<Block>();
         // Assigned after Instantiate, so it only takes effect if Block invokes OnCreate after this
         // point.
@@ -212,8 +210,7 @@ public class MissionManager : MonoBehaviour {
     }
 
     void OnBlockSpawn(Block block) {
-        float distToBlock = block.dist;
-        distanceToBlock += distToBlock;
+        distanceToBlock += block.dist;
     }
 
     void SpawnMagnet(float posX) {
