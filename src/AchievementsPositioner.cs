@@ -15,16 +15,16 @@ public class AchievementsPositioner : MonoBehaviour
         float canvasHeight = canvas.offsetMax.y - canvas.offsetMin.y;
         // The top 13.7% of the height is left free, e.g. 1080 becomes 932.
         canvasHeight = canvasHeight - canvasHeight*0.137037037037038f;
-        float canvasWeigth = canvas.offsetMax.x - canvas.offsetMin.x;
+        float canvasWidth = canvas.offsetMax.x - canvas.offsetMin.x;
 
 
         float buttonHeight = 160;
-        float buttonWeigth = 160;
+        float buttonWidth = 160;
 
         // Spare space times n/(n+1) splits it into n+1 equal gaps. For example, 932 high with 3
         // rows gives (310.67 - 160) * 0.75 ≈ 113, and 4*113 + 3*160 = 932.
         float gapY = ((canvasHeight / buttonsY) - buttonHeight)* ((float)buttonsY / ((float)buttonsY + 1));
-        float gapX = ((canvasWeigth / buttonsX) - buttonWeigth) * ((float)buttonsX / ((float)buttonsX + 1));
+        float gapX = ((canvasWidth / buttonsX) - buttonWidth) * ((float)buttonsX / ((float)buttonsX + 1));
 
         for(int i=0; i<buttonsX; i++)
         {
@@ -38,9 +38,9 @@ public class AchievementsPositioner : MonoBehaviour
                 RectTransform r = buttons[index];
 
                 float offsetY = -(gapY + (buttonHeight + gapY) * j);
-                float offsetX = (gapX + buttonWeigth) * i + gapX;
+                float offsetX = (gapX + buttonWidth) * i + gapX;
 
-                r.offsetMax = new Vector2(offsetX + buttonWeigth, offsetY);
+                r.offsetMax = new Vector2(offsetX + buttonWidth, offsetY);
                 r.offsetMin = new Vector2(offsetX, offsetY - buttonHeight);
             }
         }

@@ -385,11 +385,11 @@ public class FollowWaypointsScript : MonoBehaviour
         float nextPointDistance;
         var localColumnIndex = column;
         var localRowIndex = row;
-        var rolwIncrement = 1;
+        var rowIncrement = 1;
 
         while (true)
         {
-            localRowIndex += rolwIncrement;
+            localRowIndex += rowIncrement;
 
             if (list[localColumnIndex].Count <= localRowIndex)
             {
@@ -407,7 +407,7 @@ public class FollowWaypointsScript : MonoBehaviour
             if ((list.Count > localColumnIndex) && (list[localColumnIndex].Count > localRowIndex))
             {
                 nextPointDistance = Vector2.Distance(currentPoint, list[localColumnIndex][localRowIndex]);
-                rolwIncrement *= 2;
+                rowIncrement *= 2;
             }
             else
             {

@@ -7,7 +7,7 @@ using TMPro;
 public class Loop : Achievement {
 
   private Player player_Script;
-	private float currnetRot;
+	private float currentRot;
 	private int loops;
   private bool atOnce = true;
   private bool _achieved;
@@ -53,10 +53,10 @@ public class Loop : Achievement {
 		GameObject pl = player_Script.gameObject;
 		// This is the z component of the rotation quaternion, not an angle; beyond 0.7 it is past
 		// about 90 degrees of roll.
-		currnetRot = pl.transform.rotation.z;
+		currentRot = pl.transform.rotation.z;
 		// One loop per pass over the threshold; atOnce blocks recounting until the rotation drops
 		// back within 0.7.
-		if(currnetRot > 0.7f || currnetRot < -0.7f){
+		if(currentRot > 0.7f || currentRot < -0.7f){
 			if(atOnce){
 				// count a loop once the rotation passes the threshold
 				loops ++;
